@@ -1,0 +1,11 @@
+namespace com.suitsandbits.android.Notific8;
+
+public enum NotificationIcon
+{
+	Bell,
+	Clock,
+	Event,
+	Heart,
+	Message,
+	Star
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ButtonBuyWithAdsTutorial : MonoBehaviour
+{
+    void Action()
+    {
+        MasterController.instance.MenuGameController.BuyProductWithAds();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ButtonConfirmPurchaseTutorial : MonoBehaviour
+{
+    void Action()
+    {
+        MasterController.instance.MenuGameController.BuyProduct();
+    }
+}

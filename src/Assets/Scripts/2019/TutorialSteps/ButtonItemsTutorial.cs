@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ButtonItemsTutorial : MonoBehaviour
+{
+    void Action()
+    {
+        MasterController.instance.MenuUIController.TabItemsAction();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ButtonNormalCurrencyTutorial : MonoBehaviour
+{
+    void Action()
+    {
+        MasterController.instance.MenuGameController.PurchaseNormalSettings();
+    }
+}

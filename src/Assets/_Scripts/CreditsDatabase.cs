@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace DraveZo {
+    public class CreditsDatabase : ScriptableObject
+    {
+        public string credits;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BigHeadToggleTutorialAction : MonoBehaviour
+{
+    [SerializeField] MenuModsScreen ModsScreen;
+
+    public void Action()
+    {
+        ModsScreen.BigHeadAction();
+    }
+}

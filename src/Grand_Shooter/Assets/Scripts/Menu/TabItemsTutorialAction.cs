@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TabItemsTutorialAction : MonoBehaviour
+{
+    private void Action()
+    {
+        MasterController.instance.MenuUIController.TabItemsAction();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace DraveZo
+{
+	public class BreakableObjectsTool : MonoBehaviour {
+		
+	}
+
+}
