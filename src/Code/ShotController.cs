@@ -771,7 +771,7 @@ public class ShotController : MonoBehaviour
                                 yield return CoroutineUtil.WaitForRealSeconds(delayForShoot[activeIndex] / 1.73f);
                                 yield return CoroutineUtil.WaitForRealSeconds(delayForShoot[activeIndex] / 2.27f);
                                 break;
-                            case WeaponInventory.WeaponShootType.Normal:
+                            case WeaponInventory.WeaponShootType.Pistol:
 
                             case WeaponInventory.WeaponShootType.Rifle:
                                 yield return CoroutineUtil.WaitForRealSeconds(delayForShoot[activeIndex]);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
+using Assets.SimpleAndroidNotifications;
 
 public class PushNotificator : MonoBehaviour {
     public static PushNotificator instance;

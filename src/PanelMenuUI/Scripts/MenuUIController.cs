@@ -272,7 +272,7 @@ public class MenuUIController : MonoBehaviour {
 		float newWeaponWeight = GunsController.instance.GetWeapon(index).WeaponUpgrades[DraveZo.SavedDataController.instance.saveDataOnJson.guns[index].currentUpgrade].weight;
 		int tempIndexWeapon = 0;
 
-		if(GunsController.instance.GetWeapon(index).weaponType == weaponType.Main){
+		if(GunsController.instance.GetWeapon(index).weaponType == WeaponInventory.WeaponType.Main){
 			tempIndexWeapon = PlayerPrefs.GetInt ("PLR_mainWeaponIndex");
 		}else{
 			tempIndexWeapon = PlayerPrefs.GetInt ("PLR_specialWeaponIndex");
@@ -284,7 +284,7 @@ public class MenuUIController : MonoBehaviour {
 
 			menuInventoryScreen.UpdateWeaponActive (index);
 
-			if (GunsController.instance.GetWeapon (index).weaponType == weaponType.Main) {
+			if (GunsController.instance.GetWeapon (index).weaponType == WeaponInventory.WeaponType.Main) {
 				ShowEquippedProductAnimation (EquipmentType.MainWeapon, index, 0);
 			} else {
 				ShowEquippedProductAnimation (EquipmentType.SpecialWeapon, index, 0);

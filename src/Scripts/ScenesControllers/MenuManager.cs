@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Stores;
 using System;
 using GooglePlayGames;
 using UnityEngine.SceneManagement;
@@ -820,7 +819,7 @@ namespace DraveZo
             int mainWeaponBought = 0;
             for (int i = 0; i < GetTotalWeaponsCount(); i++)
             {
-                if (GetWeapon(i).weaponType == WeaponInventory.WeaponType.Primary && GetWeaponBought(i))
+                if (GetWeapon(i).weaponType == WeaponInventory.WeaponType.Main && GetWeaponBought(i))
                 {
                     mainWeaponBought++;
                 }
@@ -846,7 +845,7 @@ namespace DraveZo
             List<int> mainWeaponsBought = new List<int>();
             for (int i = 0; i < GetTotalWeaponsCount(); i++)
             {
-                if (GetWeapon(i).weaponType == WeaponInventory.WeaponType.Primary && GetWeaponBought(i))
+                if (GetWeapon(i).weaponType == WeaponInventory.WeaponType.Main && GetWeaponBought(i))
                 {
                     mainWeaponsBought.Add(i);
                 }
@@ -874,7 +873,7 @@ namespace DraveZo
             for (int i = 0; i < GetTotalWeaponsCount(); i++)
             {
                 weaponSortedIndex = GunsController.instance.weaponInventorySorted[i].weaponIndex;
-                if (GetWeapon(weaponSortedIndex).weaponType == WeaponInventory.WeaponType.Primary && GetWeaponBought(weaponSortedIndex))
+                if (GetWeapon(weaponSortedIndex).weaponType == WeaponInventory.WeaponType.Main && GetWeaponBought(weaponSortedIndex))
                 {
                     mainWeaponsBought.Add(weaponSortedIndex);
                 }
@@ -1163,7 +1162,7 @@ namespace DraveZo
             if (StoreController.instance.BuyWeaponWithNormalCurrency(weaponIndex))
             {
                 SoundController.instance.PlayCashRegister();
-                if (GetWeapon(weaponIndex).weaponType == WeaponInventory.WeaponType.Primary)
+                if (GetWeapon(weaponIndex).weaponType == WeaponInventory.WeaponType.Main)
                 {
                     SetMainWeapon(weaponIndex);
                     SetStartWithSpecialWeapon(false);
@@ -1195,7 +1194,7 @@ namespace DraveZo
             if (StoreController.instance.BuyWeaponWithPremiumCurrency(weaponIndex))
             {
                 SoundController.instance.PlayCashRegister();
-                if (GetWeapon(weaponIndex).weaponType == WeaponInventory.WeaponType.Primary)
+                if (GetWeapon(weaponIndex).weaponType == WeaponInventory.WeaponType.Main)
                 {
                     SetMainWeapon(weaponIndex);
                     SetStartWithSpecialWeapon(false);

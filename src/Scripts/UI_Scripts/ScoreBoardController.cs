@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using AvailableWeapons;
+using static AvailableWeapons;
 using DraveZo;
 
 public class ScoreBoardController : MonoBehaviour

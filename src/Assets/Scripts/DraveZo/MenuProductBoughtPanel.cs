@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Text.RegularExpressions;
-using VoxelBusters.NativePlugins;
 using DraveZo;
 
 public class MenuProductBoughtPanel : MonoBehaviour

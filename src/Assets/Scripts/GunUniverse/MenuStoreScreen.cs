@@ -557,7 +557,7 @@ public class MenuStoreScreen : MonoBehaviour {
 
 		//GET CURRENT WEIGHT WEAPON IN MAINS SLOT
 		int weaponIndex = 0;
-		if (GunsController.instance.GetWeapon(_productIndexTemp).weaponType == WeaponInventory.WeaponTypes.Main)
+		if (GunsController.instance.GetWeapon(_productIndexTemp).weaponType == WeaponInventory.WeaponType.Main)
 			weaponIndex = PlayerPrefs.GetInt("PLR_mainWeaponIndex", 0);
 		else
 			weaponIndex = PlayerPrefs.GetInt("PLR_specialWeaponIndex", 0);

@@ -1226,7 +1226,7 @@ using System.Text;
 			}
 
 
-            MasterController.instance.MenuUIController.ButtonPlay(SoundController.instance.GetDefaultPistol);		
+            MasterController.instance.MenuUIController.ButtonPlay(true);		
 			_menuInteraction = false;
 		}
 

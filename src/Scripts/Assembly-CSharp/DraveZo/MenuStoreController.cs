@@ -472,11 +472,6 @@ namespace DraveZo
             weaponStats.power.value.text = weaponUpgradesTemp.normalBulletDamage.ToString();
             weaponStats.clipSize.value.text = weaponUpgradesTemp.clipSize.ToString();
 
-            if (newWeaponTemp.weaponType == WeaponBehaviour.WeaponType.KNIFE)
-            {
-                weaponStats.ammo.value.text = "∞";
-            }
-            else
             {
                 weaponStats.ammo.value.text = ((weaponUpgradesTemp.clipSize) * (weaponUpgradesTemp.clips + 1)).ToString();
             }
@@ -587,11 +582,6 @@ namespace DraveZo
                 weaponStatsUpgrade.power.text = weaponUpgradesNext.normalBulletDamage.ToString();
                 weaponStatsUpgrade.clipSize.text = weaponUpgradesNext.clipSize.ToString();
 
-                if (weaponTemp.weaponType == WeaponBehaviour.WeaponType.KNIFE)
-                {
-                    weaponStatsUpgrade.ammo.text = "∞";
-                }
-                else
                 {
                     weaponStatsUpgrade.ammo.text = ((weaponUpgradesNext.clipSize) * (weaponUpgradesNext.clips + 1)).ToString();
                 }

@@ -1,5 +1,4 @@
 using System;
-using CurvySplines;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using DraveZo;

@@ -1,0 +1,112 @@
+// Stand-in for the engine's web, video and timeline types: plain. This machine has no network, so WWW never downloads.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+        public void AddField(string fieldName, string value) { fields[fieldName] = value; }
+        public byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
+    }
+
+    public class WWW : CustomYieldInstruction, System.IDisposable
+    {
+        public WWW(string url) { this.url = url; }
+        public WWW(string url, WWWForm form) : this(url) { }
+        public WWW(string url, byte[] postData) : this(url) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url) { }
+        public string url { get; }
+        public bool isDone { get { return true; } }
+        public string error { get { return "Cannot resolve destination host"; } }
+        public int bytesDownloaded { get { return 0; } }
+        public string text { get { return ""; } }
+        public byte[] bytes { get { return new byte[0]; } }
+        public Texture2D texture { get { return new Texture2D(2, 2); } }
+        public float progress { get { return 1f; } }
+        public override bool keepWaiting { get { return false; } }
+        public void Dispose() { }
+    }
+}
+
+namespace UnityEngine
+{
+    public static class ScreenCapture
+    {
+        public static void CaptureScreenshot(string filename) { }
+        public static void CaptureScreenshot(string filename, int superSize) { }
+    }
+
+    public static class ColorUtility
+    {
+        public static bool TryParseHtmlString(string htmlString, out Color color)
+        {
+            color = Color.white;
+            string s = (htmlString ?? "").TrimStart('#');
+            if ((s.Length != 6 && s.Length != 8) || !uint.TryParse(s, System.Globalization.NumberStyles.HexNumber, null, out uint v)) return false;
+            if (s.Length == 6) v = (v << 8) | 0xFF;
+            color = new Color((v >> 24 & 0xFF) / 255f, (v >> 16 & 0xFF) / 255f, (v >> 8 & 0xFF) / 255f, (v & 0xFF) / 255f);
+            return true;
+        }
+        public static string ToHtmlStringRGB(Color c) { return ((int)(c.r * 255)).ToString("X2") + ((int)(c.g * 255)).ToString("X2") + ((int)(c.b * 255)).ToString("X2"); }
+        public static string ToHtmlStringRGBA(Color c) { return ToHtmlStringRGB(c) + ((int)(c.a * 255)).ToString("X2"); }
+    }
+}
+
+namespace UnityEngine.Video
+{
+    public class VideoClip : Object { public double length { get; set; } }
+    public class VideoPlayer : Behaviour
+    {
+        public VideoClip clip { get; set; }
+        public string url { get; set; }
+        public bool isPlaying { get; private set; }
+        public bool isLooping { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public double time { get; set; }
+        public RenderTexture targetTexture { get; set; }
+        public void Play() { isPlaying = true; }
+        public void Pause() { isPlaying = false; }
+        public void Stop() { isPlaying = false; time = 0; }
+        public void Prepare() { }
+    }
+}
+
+namespace UnityEngine.Playables
+{
+    public enum PlayState { Paused, Playing }
+    public enum DirectorWrapMode { Hold, Loop, None }
+    public enum DirectorUpdateMode { DSPClock, GameTime, UnscaledGameTime, Manual }
+    public class PlayableAsset : ScriptableObject { public double duration { get; set; } }
+    // the timeline's time runs with the game's time while it plays
+    public class PlayableDirector : Behaviour
+    {
+        double startTime;
+        float playedAt;
+        public PlayableAsset playableAsset { get; set; }
+        public double time
+        {
+            get { return state == PlayState.Playing ? startTime + (UnityEngine.Time.time - playedAt) : startTime; }
+            set { startTime = value; playedAt = UnityEngine.Time.time; }
+        }
+        public double duration { get { return playableAsset != null ? playableAsset.duration : 0; } }
+        public PlayState state { get; private set; }
+        public DirectorWrapMode extrapolationMode { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public DirectorUpdateMode timeUpdateMode { get; set; } = DirectorUpdateMode.GameTime;
+        public void Play() { if (state != PlayState.Playing) { playedAt = UnityEngine.Time.time; state = PlayState.Playing; } }
+        public void Play(PlayableAsset asset) { playableAsset = asset; Play(); }
+        public void Pause() { startTime = time; state = PlayState.Paused; }
+        public void Resume() { Play(); }
+        public void Stop() { state = PlayState.Paused; startTime = 0; }
+        public void Evaluate() { }
+    }
+}
+
+namespace Unity.Collections.LowLevel.Unsafe
+{
+    public static class UnsafeUtility
+    {
+        public static int SizeOf<T>() where T : struct { return System.Runtime.InteropServices.Marshal.SizeOf<T>(); }
+    }
+}

@@ -1,0 +1,406 @@
+// The engine stand-in's serialization: what Unity keeps of a component (its serialized fields),
+// copying for Instantiate, filling the references a saved scene or prefab would hold, and reading prefab JSON.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+    internal static class Serialization
+    {
+        const int MaxDepth = 7;
+        static readonly Assembly engine = typeof(Object).Assembly;
+        static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+        [ThreadStatic] static GameObject currentOwner;
+
+        internal static bool IsEngineType(Type t) { return t.Assembly == engine; }
+
+        #region serialized fields
+        internal static FieldInfo[] SerializedFields(Type type)
+        {
+            if (fieldCache.TryGetValue(type, out FieldInfo[] cached)) return cached;
+            List<FieldInfo> list = new List<FieldInfo>();
+            List<Type> chain = new List<Type>();
+            for (Type t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(ScriptableObject); t = t.BaseType) chain.Insert(0, t);
+            foreach (Type t in chain)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!Serializable(f.FieldType)) continue;
+                    list.Add(f);
+                }
+            return fieldCache[type] = list.ToArray();
+        }
+
+        static bool Serializable(Type t)
+        {
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsPointer) return false;
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return false;
+            return true;
+        }
+
+        static Type ElementType(Type t)
+        {
+            if (t.IsArray) return t.GetElementType();
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return t.GetGenericArguments()[0];
+            return null;
+        }
+
+        static bool IsDataClass(Type t)
+        {
+            return t.IsClass && !t.IsAbstract && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && ElementType(t) == null
+                && t.GetCustomAttribute<SerializableAttribute>() != null && !typeof(Delegate).IsAssignableFrom(t);
+        }
+
+        static bool IsDataStruct(Type t)
+        {
+            return t.IsValueType && !t.IsPrimitive && !t.IsEnum && !IsEngineType(t) && t.Namespace != "System" && t.GetCustomAttribute<SerializableAttribute>() != null;
+        }
+
+        static object New(Type t)
+        {
+            ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            return ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(t);
+        }
+        #endregion
+
+        #region copying (Instantiate)
+        internal static GameObject CloneTree(GameObject src, Dictionary<object, object> map, bool asset)
+        {
+            List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
+            GameObject root = CloneStructure(src, map, asset, pairs);
+            foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map, !IsEngineType(p.Key.GetType()));
+            return root;
+        }
+
+        static GameObject CloneStructure(GameObject src, Dictionary<object, object> map, bool asset, List<KeyValuePair<Component, Component>> pairs)
+        {
+            GameObject go = new GameObject(src.name, true);
+            go.isAsset = asset;
+            go.activeFlag = src.activeFlag; go.tag = src.tag; go.layer = src.layer; go.isStatic = src.isStatic;
+            CopyTransform(src.transform, go.transform);
+            map[src] = go; map[src.transform] = go.transform;
+            foreach (Component c in src.components)
+            {
+                if (c is Transform || c.destroyed) continue;
+                Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                copy.Attach(go);
+                go.components.Add(copy);
+                if (copy is MonoBehaviour m && !asset) Host.RegisterMono(m);
+                if (c is Behaviour b) ((Behaviour)copy).enabledFlag = b.enabledFlag;
+                map[c] = copy;
+                pairs.Add(new KeyValuePair<Component, Component>(c, copy));
+            }
+            foreach (Transform child in src.transform.children)
+            {
+                GameObject cg = CloneStructure(child.gameObject, map, asset, pairs);
+                cg.transform.parentTransform = go.transform;
+                go.transform.children.Add(cg.transform);
+            }
+            return go;
+        }
+
+        static void CopyTransform(Transform a, Transform b)
+        {
+            b.localPosition = a.localPosition; b.localRotation = a.localRotation; b.localScale = a.localScale;
+            if (a is RectTransform ra && b is RectTransform rb)
+            {
+                rb.anchorMin = ra.anchorMin; rb.anchorMax = ra.anchorMax; rb.pivot = ra.pivot; rb.sizeDelta = ra.sizeDelta;
+            }
+        }
+
+        // Copies the fields that Unity would keep: the serialized ones of game types, every field of engine types.
+        internal static void CopyFields(object src, object dst, Dictionary<object, object> map, bool serializedOnly)
+        {
+            map[src] = dst;
+            IEnumerable<FieldInfo> fields = serializedOnly ? SerializedFields(src.GetType()) : AllFields(src.GetType());
+            foreach (FieldInfo f in fields) f.SetValue(dst, CloneValue(f.GetValue(src), map, serializedOnly));
+        }
+
+        static IEnumerable<FieldInfo> AllFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly) yield return f;
+        }
+
+        static object CloneValue(object v, Dictionary<object, object> map, bool serializedOnly)
+        {
+            if (v == null) return null;
+            Type t = v.GetType();
+            if (v is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
+            if (t.IsValueType || v is string) return v;
+            if (map.TryGetValue(v, out object seen)) return seen;
+            if (v is Array a)
+            {
+                Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
+                map[v] = copy;
+                for (int i = 0; i < a.Length; i++) copy.SetValue(CloneValue(a.GetValue(i), map, serializedOnly), i);
+                return copy;
+            }
+            if (ElementType(t) != null)
+            {
+                IList copy = (IList)Activator.CreateInstance(t);
+                map[v] = copy;
+                foreach (object e in (IList)v) copy.Add(CloneValue(e, map, serializedOnly));
+                return copy;
+            }
+            if (v is Events.UnityEventBase) return Activator.CreateInstance(t);
+            if (IsDataClass(t))
+            {
+                object copy = New(t);
+                CopyFields(v, copy, map, serializedOnly);
+                return copy;
+            }
+            return serializedOnly ? null : v;
+        }
+        #endregion
+
+        #region filling references
+        // Gives each serialized field still empty what a saved scene or prefab would hold (see DESIGN.md).
+        internal static void FillReferences(Component c, int depth)
+        {
+            if (IsEngineType(c.GetType())) return;
+            FillObject(c, c.gameObject, depth);
+        }
+
+        internal static void FillObject(object obj, GameObject owner, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(obj.GetType()))
+            {
+                object v = f.GetValue(obj);
+                object filled = FillValue(v, f.FieldType, f.Name, owner, depth);
+                if (!ReferenceEquals(filled, v) || f.FieldType.IsValueType) f.SetValue(obj, filled);
+            }
+        }
+
+        static object FillValue(object v, Type type, string name, GameObject owner, int depth)
+        {
+            if (typeof(Object).IsAssignableFrom(type))
+                return v is Object o && !o.destroyed ? v : MakeBlank(type, name, owner, depth);
+            if (type == typeof(string)) return v ?? "";
+            Type element = ElementType(type);
+            if (element != null)
+            {
+                if (v == null) return type.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(type);
+                if (depth < MaxDepth && (IsDataClass(element) || IsDataStruct(element)))
+                {
+                    IList list = (IList)v;
+                    for (int i = 0; i < list.Count; i++) list[i] = FillValue(list[i], element, name, owner, depth + 1);
+                }
+                return v;
+            }
+            if ((IsDataClass(type) || IsDataStruct(type)) && depth < MaxDepth)
+            {
+                if (v == null) v = New(type);
+                FillObject(v, owner, depth + 1);
+                return v;
+            }
+            return v;
+        }
+
+        static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>
+        {
+            { typeof(Collider), typeof(BoxCollider) }, { typeof(Renderer), typeof(MeshRenderer) },
+            { typeof(UI.Graphic), typeof(UI.Image) }, { typeof(UI.MaskableGraphic), typeof(UI.Image) }, { typeof(UI.Selectable), typeof(UI.Button) },
+        };
+
+        static Object MakeBlank(Type type, string name, GameObject owner, int depth)
+        {
+            if (type == typeof(GameObject)) return BlankChild(name, owner);
+            if (typeof(Transform).IsAssignableFrom(type)) return BlankChild(name, owner).transform;
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (!IsEngineType(type))
+                {
+                    Component found = owner.transform.root.gameObject.GetComponentsInChildren(type, true).FirstOrDefault()
+                        ?? (Component)Host.FindObjects(type, true).FirstOrDefault();
+                    if (found != null) return found;
+                    if (type.IsAbstract || depth >= MaxDepth) return null;
+                    GameObject child = BlankChild(name, owner);
+                    Component made = Host.CreateComponent(type, child);
+                    FillReferences(made, depth + 1);
+                    return made;
+                }
+                Type t = type.IsAbstract ? (concrete.TryGetValue(type, out Type c) ? c : null) : type;
+                if (t == null || t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component)) return null;
+                return Host.CreateComponent(t, BlankChild(name, owner));
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract) return null;
+                Object asset = Resources.Load(type.Name, type);
+                if (asset != null) return asset;
+                ScriptableObject so = ScriptableObject.CreateInstance(type);
+                so.name = name;
+                FillObject(so, owner, depth + 1);
+                return so;
+            }
+            if (type.IsAbstract || type == typeof(Object)) return null;
+            Object blank = (Object)Activator.CreateInstance(type, true);
+            blank.name = name;
+            return blank;
+        }
+
+        static GameObject BlankChild(string name, GameObject owner)
+        {
+            GameObject child = new GameObject(name, true);
+            child.isAsset = owner.isAsset;
+            child.transform.parentTransform = owner.transform;
+            owner.transform.children.Add(child.transform);
+            return child;
+        }
+        #endregion
+
+        #region JSON
+        internal static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
+        {
+            ContractResolver = new FieldsResolver(),
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            MissingMemberHandling = MissingMemberHandling.Ignore,
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            Converters = { new ObjectReferenceConverter() },
+        };
+        static readonly JsonSerializer serializer = JsonSerializer.Create(Settings);
+
+        class FieldsResolver : DefaultContractResolver
+        {
+            protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+            {
+                if (objectType.IsPrimitive || objectType == typeof(string) || objectType.Namespace == "System" || objectType.Namespace?.StartsWith("System.") == true)
+                    return base.GetSerializableMembers(objectType);
+                return SerializedFields(objectType).Cast<MemberInfo>().ToList();
+            }
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                JsonProperty p = base.CreateProperty(member, memberSerialization);
+                p.Readable = true; p.Writable = true;
+                return p;
+            }
+        }
+
+        class ObjectReferenceConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) { return typeof(Object).IsAssignableFrom(objectType); }
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer s)
+            {
+                JToken token = JToken.Load(reader);
+                return currentOwner == null ? null : ToReference(token, objectType, currentOwner, "Element");
+            }
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer s)
+            {
+                writer.WriteStartObject(); writer.WritePropertyName("instanceID"); writer.WriteValue(((Object)value).GetInstanceID()); writer.WriteEndObject();
+            }
+        }
+
+        static Object ToReference(JToken token, Type type, GameObject owner, string name)
+        {
+            if (token.Type == JTokenType.String) return Resources.Load((string)token, type);
+            if (token is JObject o)
+            {
+                if (typeof(ScriptableObject).IsAssignableFrom(type))
+                {
+                    ScriptableObject so = ScriptableObject.CreateInstance(type);
+                    Apply(so, o, owner);
+                    return so;
+                }
+                GameObject child = BlankChild(name, owner);
+                BuildObject(child, o);
+                return type == typeof(GameObject) ? child : type == typeof(Transform) ? child.transform : (Object)child.GetComponent(type);
+            }
+            return null;
+        }
+
+        // Adds the components a JSON object names to a GameObject and sets their fields.
+        // Keys starting with '$' are the object's own: $active, $tag, $layer, $children { name: {...} }.
+        internal static void BuildObject(GameObject go, JObject data)
+        {
+            foreach (JProperty p in data.Properties())
+            {
+                switch (p.Name)
+                {
+                    case "$active": go.activeFlag = (bool)p.Value; continue;
+                    case "$tag": go.tag = (string)p.Value; continue;
+                    case "$layer": go.layer = (int)p.Value; continue;
+                    case "$children":
+                        foreach (JProperty c in ((JObject)p.Value).Properties())
+                            BuildObject(BlankChild(c.Name, go), (JObject)c.Value);
+                        continue;
+                }
+                Type type = TypeByName(p.Name);
+                if (type == null) throw new InvalidOperationException("Unknown component type '" + p.Name + "' in prefab data");
+                Component comp = go.GetComponent(type);
+                if (comp == null || !typeof(Transform).IsAssignableFrom(type)) comp = Host.CreateComponent(type, go);
+                if (p.Value is JObject fields) Apply(comp, fields, go);
+            }
+        }
+
+        internal static void Apply(object target, JObject data, GameObject owner)
+        {
+            GameObject previous = currentOwner;
+            currentOwner = owner;
+            try
+            {
+                foreach (JProperty p in data.Properties())
+                {
+                    Type t = target.GetType();
+                    FieldInfo f = null;
+                    for (Type b = t; b != null && f == null; b = b.BaseType)
+                        f = b.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    if (f != null) { f.SetValue(target, Convert(p.Value, f.FieldType, owner, p.Name)); continue; }
+                    PropertyInfo prop = t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (prop != null && prop.CanWrite) { prop.SetValue(target, Convert(p.Value, prop.PropertyType, owner, p.Name)); continue; }
+                    throw new InvalidOperationException("'" + t.Name + "' has no field '" + p.Name + "' for prefab data");
+                }
+            }
+            finally { currentOwner = previous; }
+        }
+
+        static object Convert(JToken token, Type type, GameObject owner, string name)
+        {
+            if (token.Type == JTokenType.Null) return null;
+            if (typeof(Object).IsAssignableFrom(type)) return ToReference(token, type, owner, name);
+            Type element = ElementType(type);
+            if (element != null && token is JArray array && typeof(Object).IsAssignableFrom(element))
+            {
+                IList list = type.IsArray ? Array.CreateInstance(element, array.Count) : (IList)Activator.CreateInstance(type);
+                for (int i = 0; i < array.Count; i++)
+                {
+                    object item = ToReference(array[i], element, owner, name + i);
+                    if (type.IsArray) list[i] = item; else list.Add(item);
+                }
+                return list;
+            }
+            return token.ToObject(type, serializer);
+        }
+
+        static Dictionary<string, Type> typesByName;
+        internal static Type TypeByName(string name)
+        {
+            if (typesByName == null)
+            {
+                typesByName = new Dictionary<string, Type>();
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a == engine || a.GetReferencedAssemblies().Any(r => r.Name == engine.GetName().Name)))
+                {
+                    Type[] types;
+                    try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                    foreach (Type t in types.Where(t => typeof(Object).IsAssignableFrom(t)))
+                    {
+                        typesByName[t.FullName.Replace('+', '.')] = t;
+                        if (!typesByName.ContainsKey(t.Name) || (IsEngineType(typesByName[t.Name]) && !IsEngineType(t))) typesByName[t.Name] = t;
+                    }
+                }
+            }
+            return typesByName.TryGetValue(name, out Type found) ? found : null;
+        }
+        internal static void ForgetTypes() { typesByName = null; }
+        #endregion
+    }
+}
