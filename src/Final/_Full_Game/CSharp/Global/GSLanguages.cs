@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// The sheet of translated texts (Resources/GSLanguages/GSLanguages), one row per text tag.
+/// </summary>
+public class GSLanguages : ScriptableObject
+{
+    public string SheetName = "";
+
+    public string WorksheetName = "";
+
+    public GSLanguagesData[] dataArray;
+}
