@@ -5,9 +5,5 @@ using UnityEngine;
 /// </summary>
 public class GSLanguages : ScriptableObject
 {
-    public string SheetName = "";
-
-    public string WorksheetName = "";
-
     public GSLanguagesData[] dataArray;
 }

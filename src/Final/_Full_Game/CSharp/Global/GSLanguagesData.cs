@@ -24,41 +24,41 @@ public class GSLanguagesData
 
     [SerializeField]
     string tags;
-    public string Tags { get { return tags; } set { tags = value; } }
+    public string Tags { get { return tags; } }
 
     [SerializeField]
     string english;
-    public string English { get { return english; } set { english = value; } }
+    public string English { get { return english; } }
 
     [SerializeField]
     string portuguese;
-    public string Portuguese { get { return portuguese; } set { portuguese = value; } }
+    public string Portuguese { get { return portuguese; } }
 
     [SerializeField]
     string chinesesimplified;
-    public string ChineseSimplified { get { return chinesesimplified; } set { chinesesimplified = value; } }
+    public string ChineseSimplified { get { return chinesesimplified; } }
 
     [SerializeField]
     string chinesetraditional;
-    public string ChineseTraditional { get { return chinesetraditional; } set { chinesetraditional = value; } }
+    public string ChineseTraditional { get { return chinesetraditional; } }
 
     [SerializeField]
     string romanian;
-    public string Romanian { get { return romanian; } set { romanian = value; } }
+    public string Romanian { get { return romanian; } }
 
     [SerializeField]
     string spanish;
-    public string Spanish { get { return spanish; } set { spanish = value; } }
+    public string Spanish { get { return spanish; } }
 
     [SerializeField]
     string arabic;
-    public string Arabic { get { return arabic; } set { arabic = value; } }
+    public string Arabic { get { return arabic; } }
 
     [SerializeField]
     string french;
-    public string French { get { return french; } set { french = value; } }
+    public string French { get { return french; } }
 
     [SerializeField]
     string german;
-    public string German { get { return german; } set { german = value; } }
+    public string German { get { return german; } }
 }
