@@ -11,13 +11,14 @@ public class FXLoadingAnimationController : MonoBehaviour
     [SerializeField] private string mainMenuScene = "MissionSelect";
     [SerializeField] private string menuScene = "Menu";
     [SerializeField] private string postBossScene = "C1_A6_PostBoss";
-    [SerializeField] private string flyByScene = "Flyby_Beach";
+    //One fly-by scene per act, in act order
+    [SerializeField] private string[] flyByScenes = new string[] { "Flyby_Desert", "Flyby_Beach" };
     #endregion
 
     //Time the cover animation takes before the scene is loaded
     [SerializeField] private float transitionDuration = 1f;
-    [SerializeField] private Animator myAnimator;
 
+    private Animator myAnimator;
     private AnimatorUpdateMode defaultUpdateMode;
     private AnimatorUpdateMode currentUpdateMode;
     private bool calledLoadNextScene;
@@ -36,10 +37,7 @@ public class FXLoadingAnimationController : MonoBehaviour
             return;
         }
 
-        if (myAnimator == null)
-        {
-            myAnimator = GetComponent<Animator>();
-        }
+        myAnimator = GetComponent<Animator>();
         defaultUpdateMode = myAnimator.updateMode;
         currentUpdateMode = defaultUpdateMode;
 
@@ -99,10 +97,24 @@ public class FXLoadingAnimationController : MonoBehaviour
         LoadNextScene(postBossScene, true);
     }
 
+    //The fly-by of the act being played (Flyby_Desert for act 1, Flyby_Beach for act 2)
     public void LoadFlyByScene()
     {
         SetAnimatorUpdateMode(AnimatorUpdateMode.UnscaledTime);
-        LoadNextScene(flyByScene, true);
+        LoadNextScene(flyByScenes[Mathf.Clamp(GetActiveSceneAct() - 1, 0, flyByScenes.Length - 1)], true);
+    }
+
+    //The act in a mission scene's name, e.g. 2 for "C1_A2_M1_D1"; 0 when the name has none
+    int GetActiveSceneAct()
+    {
+        string sceneName = SceneManager.GetActiveScene().name;
+        int actStart = sceneName.IndexOf("_A");
+        int act = 0;
+        for (int index = actStart + 2; actStart >= 0 && index < sceneName.Length && char.IsDigit(sceneName[index]); index++)
+        {
+            act = act * 10 + (sceneName[index] - '0');
+        }
+        return act;
     }
 
     IEnumerator LoadNextSceneRoutine(string scene, AudioSource bgmToFade)

@@ -87,10 +87,16 @@ public class AdsController : MonoBehaviour
     void ShowAd(Action<AdResult> onFinished)
     {
         //The game is silent while the video plays
-        AudioListener.pause = true;
+        if (SoundController.instance)
+        {
+            SoundController.instance.ShowingAd(true);
+        }
         RewardedVideoNetwork.Show(rewardedPlacement, result =>
         {
-            AudioListener.pause = false;
+            if (SoundController.instance)
+            {
+                SoundController.instance.ShowingAd(false);
+            }
             RewardedVideoNetwork.Fetch(rewardedPlacement);
             onFinished(result);
         });
