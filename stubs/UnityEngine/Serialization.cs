@@ -302,7 +302,11 @@ namespace UnityEngine
 
         static Object ToReference(JToken token, Type type, GameObject owner, string name)
         {
-            if (token.Type == JTokenType.String) return Resources.Load((string)token, type);
+            if (token.Type == JTokenType.String)
+            {
+                string path = (string)token;
+                return path.StartsWith("$") ? PrefabReference(path, type, owner) : Resources.Load(path, type);
+            }
             if (token is JObject o)
             {
                 if (typeof(ScriptableObject).IsAssignableFrom(type))
@@ -316,6 +320,18 @@ namespace UnityEngine
                 return type == typeof(GameObject) ? child : type == typeof(Transform) ? child.transform : (Object)child.GetComponent(type);
             }
             return null;
+        }
+
+        // A reference inside the prefab being built: "$" is its root, "$/a/b" the object at that path under the root
+        // (made by "$children" written before the field); a component type takes that object's component.
+        static Object PrefabReference(string path, Type type, GameObject owner)
+        {
+            Transform t = owner.transform.root;
+            if (path.Length > 2) t = t.Find(path.Substring(2));
+            if (t == null) throw new InvalidOperationException("No object '" + path + "' in prefab data");
+            if (type == typeof(GameObject) || type == typeof(Object)) return t.gameObject;
+            if (typeof(Transform).IsAssignableFrom(type)) return t;
+            return t.GetComponent(type);
         }
 
         // Adds the components a JSON object names to a GameObject and sets their fields.
