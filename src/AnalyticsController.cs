@@ -12,6 +12,8 @@ public class AnalyticsController : MonoBehaviour {
 
     public static AnalyticsController instance;
 
+    public enum ProgressionStatus { Start, Complete, Fail }
+
     #region Event names google play
 
     const string google_watchedAd = "EVENT_ID_WATCHED_AD";
@@ -83,6 +85,10 @@ public class AnalyticsController : MonoBehaviour {
     public void Event_RaisedProgress(int newStageID, int playerTotalStars) {
         StartCoroutine(Event_RaisedProgress_UnityAnalytics( newStageID,  playerTotalStars));
         StartCoroutine(Event_RaisedProgress_Google());
+    }
+
+    public void Event_RaisedProgress(ProgressionStatus progressionStatus, int playerTotalStars) {
+        StartCoroutine(Event_RaisedProgress_UnityAnalytics(progressionStatus, playerTotalStars));
     }
 
     public void Event_StartedStage(string sceneName, int playerTotalStars, int playerTokensLeft) {
@@ -417,6 +423,20 @@ public class AnalyticsController : MonoBehaviour {
         customEvents = new Dictionary<string, object>()
         {
         {"newStageID", newStageID },
+        {"playerTotalStars", playerTotalStars}
+    };
+        UnityEngine.Analytics.Analytics.CustomEvent(eventName, customEvents);
+        yield return null;
+    }
+
+    IEnumerator Event_RaisedProgress_UnityAnalytics(ProgressionStatus progressionStatus, int playerTotalStars) {
+        string eventName;
+        Dictionary<string, object> customEvents;
+
+        eventName = "RaisedProgress";
+        customEvents = new Dictionary<string, object>()
+        {
+        {"progressionStatus", progressionStatus.ToString() },
         {"playerTotalStars", playerTotalStars}
     };
         UnityEngine.Analytics.Analytics.CustomEvent(eventName, customEvents);

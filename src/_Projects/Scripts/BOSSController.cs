@@ -732,6 +732,20 @@ public class BOSSController : MonoBehaviour
         }
     }
 
+    public void CHEAT_Die()
+    {
+        if (!dead)
+        {
+            actualLife = 0;
+            dead = true;
+            MasterController.instance.GameController.IncrementGangsters();
+
+            Die();
+
+            MasterController.instance.GameController.UpdateBossLife(actualLife / totalLife);
+        }
+    }
+
     #endregion
     /*----------------------------------------*/
 
