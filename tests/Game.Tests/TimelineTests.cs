@@ -17,6 +17,8 @@ public class TimelineTests : GameTest
     {
         Receiver target = new GameObject("Door").AddComponent<Receiver>();
         GameObject timeline = new GameObject("Timeline");
+        Object.DontDestroyOnLoad(target.gameObject);
+        Object.DontDestroyOnLoad(timeline);
         timeline.SetActive(false);
         PlayableDirectorEvents events = timeline.AddComponent<PlayableDirectorEvents>();
         events.timelineEvents.Add(new PlayableDirectorEvents.TimelineEventMessage { function = "Open", executionTime = 2f, gameObject = target.gameObject, parameterType = PlayableDirectorEvents.TimelineEventMessage.ParameterType._int, intParameter = 7 });
