@@ -2,7 +2,9 @@
 // (build index 0) and runs frames, printing each scene change and each Debug.Log line.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 public static class Player
@@ -10,19 +12,24 @@ public static class Player
     // the scenes in build order; "SceneLoader" is build index 0
     public static readonly string[] BuildScenes = { "SceneLoader", "Intro", "MissionSelect", "Menu", "MenuLevel" };
 
-    // scene name -> its root objects and the game's components on them
+    // scene name -> its root objects, from Scenes/<name>.json: { "RootName": { "Component": { fields }, ... }, ... }
     static Dictionary<string, SceneRoot[]> SceneTable()
     {
-        return new Dictionary<string, SceneRoot[]>
+        Dictionary<string, SceneRoot[]> table = new Dictionary<string, SceneRoot[]>();
+        foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Scenes"), "*.json"))
         {
-            { "SceneLoader", new[] { new SceneRoot("MasterController", "MasterController"), new SceneRoot("SceneLoaderController", "SceneLoaderController") } },
-        };
+            List<SceneRoot> roots = new List<SceneRoot>();
+            foreach (JProperty root in JObject.Parse(File.ReadAllText(file)).Properties())
+                roots.Add(new SceneRoot(root.Name, (JObject)root.Value));
+            table[Path.GetFileNameWithoutExtension(file)] = roots.ToArray();
+        }
+        return table;
     }
 
     // any other scene is a mission scene, as MasterController treats it
     static SceneRoot[] MissionScene(string name)
     {
-        return new[] { new SceneRoot("MasterController", "MasterController") };
+        return Host.Scenes["Mission"];
     }
 
     // Starts the game as the player does: a new process, the scene table, then the first scene.

@@ -5,18 +5,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    // A root object of a scene: its name and the components on it, by type name (or a Resources prefab to instantiate).
+    // A root object of a scene: its name and, as in a prefab's JSON, its components and their data;
+    // "$prefab" makes it an instance of a Resources prefab, the other keys then override that prefab's data.
     public class SceneRoot
     {
-        public string name;
-        public string[] components;
-        public string prefab;
-        public bool active = true;
-        public SceneRoot(string name, params string[] components) { this.name = name; this.components = components; }
+        public readonly string name;
+        public readonly JObject data;
+        public SceneRoot(string name, JObject data) { this.name = name; this.data = data; }
     }
 
     public static class Host
@@ -332,24 +332,18 @@ namespace UnityEngine
             {
                 foreach (SceneRoot spec in roots)
                 {
-                    GameObject go;
-                    if (spec.prefab != null) { go = (GameObject)Instantiate(Resources.Load(spec.prefab, typeof(GameObject)), null, false, null, null); go.name = spec.name; }
-                    else
-                    {
-                        go = new GameObject(spec.name, false);
-                        foreach (string typeName in spec.components)
-                        {
-                            Type t = Serialization.TypeByName(typeName);
-                            if (t == null) Debug.LogError("Scene " + name + ": unknown component " + typeName);
-                            else CreateComponent(t, go);
-                        }
-                    }
+                    JObject data = (JObject)spec.data.DeepClone();
+                    string prefab = (string)data["$prefab"];
+                    data.Remove("$prefab");
+                    GameObject go = prefab != null ? (GameObject)Instantiate(Resources.Load(prefab, typeof(GameObject)), null, false, null, null) : new GameObject(spec.name, false);
+                    go.name = spec.name;
+                    Serialization.BuildObject(go, data, prefab != null);
                     made.Add(go);
                 }
+                Serialization.RunDeferred();
                 foreach (GameObject go in made.ToArray())
                     foreach (GameObject g in go.SelfAndDescendants(true).ToArray())
                         foreach (Component c in g.components.ToArray()) Serialization.FillReferences(c, 0);
-                for (int i = 0; i < made.Count; i++) made[i].activeFlag = roots[i].active;
             }
             finally { suspendLifecycle = false; }
             foreach (GameObject go in made) if (go.activeInHierarchy && !go.destroyed) Wake(go);

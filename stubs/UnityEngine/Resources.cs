@@ -91,6 +91,7 @@ namespace UnityEngine
             {
                 GameObject go = new GameObject(name, true);
                 Serialization.BuildObject(go, data);
+                Serialization.RunDeferred();
                 foreach (GameObject g in go.SelfAndDescendants(true))
                     foreach (Component c in g.components.ToArray()) Serialization.FillReferences(c, 0);
                 return go;

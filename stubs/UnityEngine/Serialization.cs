@@ -305,6 +305,7 @@ namespace UnityEngine
             if (token.Type == JTokenType.String)
             {
                 string path = (string)token;
+                if (path.StartsWith("@")) return SceneReference(path, type);
                 return path.StartsWith("$") ? PrefabReference(path, type, owner) : Resources.Load(path, type);
             }
             if (token is JObject o)
@@ -322,6 +323,31 @@ namespace UnityEngine
             return null;
         }
 
+        // "@Root/a/b" names an object of the loaded scenes: a root by its name, then the path under it. Such
+        // references are set once every root of the scene being built exists (RunDeferred).
+        static readonly List<Action> deferred = new List<Action>();
+        static bool SceneReferences(JToken token)
+        {
+            return token.Type == JTokenType.String && ((string)token).StartsWith("@")
+                || token is JArray a && a.Any(e => e.Type == JTokenType.String && ((string)e).StartsWith("@"));
+        }
+        internal static void RunDeferred()
+        {
+            Action[] all = deferred.ToArray();
+            deferred.Clear();
+            foreach (Action a in all) a();
+        }
+        static Object SceneReference(string path, Type type)
+        {
+            string[] parts = path.Substring(1).Split(new[] { '/' }, 2);
+            GameObject root = Host.loadedScenes.SelectMany(s => s.roots).FirstOrDefault(g => g.name == parts[0] && !g.destroyed);
+            Transform t = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+            if (t == null) throw new InvalidOperationException("No scene object '" + path + "'");
+            if (type == typeof(GameObject) || type == typeof(Object)) return t.gameObject;
+            if (typeof(Transform).IsAssignableFrom(type)) return t;
+            return t.GetComponent(type);
+        }
+
         // A reference inside the prefab being built: "$" is its root, "$/a/b" the object at that path under the root
         // (made by "$children" written before the field); a component type takes that object's component.
         static Object PrefabReference(string path, Type type, GameObject owner)
@@ -336,7 +362,7 @@ namespace UnityEngine
 
         // Adds the components a JSON object names to a GameObject and sets their fields.
         // Keys starting with '$' are the object's own: $active, $tag, $layer, $children { name: {...} }.
-        internal static void BuildObject(GameObject go, JObject data)
+        internal static void BuildObject(GameObject go, JObject data, bool overrideExisting = false)
         {
             foreach (JProperty p in data.Properties())
             {
@@ -353,7 +379,7 @@ namespace UnityEngine
                 Type type = TypeByName(p.Name);
                 if (type == null) throw new InvalidOperationException("Unknown component type '" + p.Name + "' in prefab data");
                 Component comp = go.GetComponent(type);
-                if (comp == null || !typeof(Transform).IsAssignableFrom(type)) comp = Host.CreateComponent(type, go);
+                if (comp == null || !(overrideExisting || typeof(Transform).IsAssignableFrom(type))) comp = Host.CreateComponent(type, go);
                 if (p.Value is JObject fields) Apply(comp, fields, go);
             }
         }
@@ -370,6 +396,12 @@ namespace UnityEngine
                     FieldInfo f = null;
                     for (Type b = t; b != null && f == null; b = b.BaseType)
                         f = b.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    if (f != null && SceneReferences(p.Value))
+                    {
+                        FieldInfo field = f; JToken value = p.Value; object obj = target;
+                        deferred.Add(() => field.SetValue(obj, Convert(value, field.FieldType, owner, field.Name)));
+                        continue;
+                    }
                     if (f != null) { f.SetValue(target, Convert(p.Value, f.FieldType, owner, p.Name)); continue; }
                     PropertyInfo prop = t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (prop != null && prop.CanWrite) { prop.SetValue(target, Convert(p.Value, prop.PropertyType, owner, p.Name)); continue; }
