@@ -87,11 +87,12 @@ namespace UnityEngine
             }
             bool outer = Host.buildingAsset;
             Host.buildingAsset = true;
+            int mark = Serialization.DeferredMark;
             try
             {
                 GameObject go = new GameObject(name, true);
                 Serialization.BuildObject(go, data);
-                Serialization.RunDeferred();
+                Serialization.RunDeferred(mark);
                 foreach (GameObject g in go.SelfAndDescendants(true))
                     foreach (Component c in g.components.ToArray()) Serialization.FillReferences(c, 0);
                 return go;

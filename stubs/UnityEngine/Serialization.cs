@@ -331,10 +331,13 @@ namespace UnityEngine
             return token.Type == JTokenType.String && ((string)token).StartsWith("@")
                 || token is JArray a && a.Any(e => e.Type == JTokenType.String && ((string)e).StartsWith("@"));
         }
-        internal static void RunDeferred()
+        internal static void RunDeferred() { RunDeferred(0); }
+        // A prefab loaded while a scene is being built sets only its own references: the scene's wait for its roots.
+        internal static int DeferredMark { get { return deferred.Count; } }
+        internal static void RunDeferred(int mark)
         {
-            Action[] all = deferred.ToArray();
-            deferred.Clear();
+            Action[] all = deferred.Skip(mark).ToArray();
+            deferred.RemoveRange(mark, all.Length);
             foreach (Action a in all) a();
         }
         static Object SceneReference(string path, Type type)
