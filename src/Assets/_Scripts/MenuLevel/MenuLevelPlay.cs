@@ -491,6 +491,7 @@ public class MenuLevelPlay : MonoBehaviour
 	public void OpenTokensPopUp()
 	{
 		SetCameraPopUpsActive(true);
+		if (tokensPopUp == null) tokensPopUp = MasterController.instance.MenuLevelTokensPopUp;
 		tokensPopUp.OpenPopUp();
 	}
 
