@@ -152,7 +152,12 @@ namespace UnityEngine
                 foreach (object e in (IList)v) copy.Add(CloneValue(e, map, serializedOnly));
                 return copy;
             }
-            if (v is Events.UnityEventBase) return Activator.CreateInstance(t);
+            if (v is Events.UnityEventBase unityEvent)
+            {
+                Events.UnityEventBase copy = (Events.UnityEventBase)Activator.CreateInstance(t);
+                copy.persistentCalls = (List<Events.PersistentCall>)CloneValue(unityEvent.persistentCalls, map, false);
+                return copy;
+            }
             if (IsDataClass(t))
             {
                 object copy = New(t);
@@ -329,7 +334,7 @@ namespace UnityEngine
         static bool SceneReferences(JToken token)
         {
             return token.Type == JTokenType.String && ((string)token).StartsWith("@")
-                || token is JArray a && a.Any(e => e.Type == JTokenType.String && ((string)e).StartsWith("@"));
+                || token is JContainer c && c.Descendants().Any(e => e.Type == JTokenType.String && ((string)e).StartsWith("@"));
         }
         internal static void RunDeferred() { RunDeferred(0); }
         // A prefab loaded while a scene is being built sets only its own references: the scene's wait for its roots.
@@ -399,16 +404,18 @@ namespace UnityEngine
                     FieldInfo f = null;
                     for (Type b = t; b != null && f == null; b = b.BaseType)
                         f = b.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (f != null && SceneReferences(p.Value))
+                    PropertyInfo prop = f != null ? null : t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (f == null && (prop == null || !prop.CanWrite)) throw new InvalidOperationException("'" + t.Name + "' has no field '" + p.Name + "' for prefab data");
+                    Type memberType = f != null ? f.FieldType : prop.PropertyType;
+                    object obj = target; JToken value = p.Value; string name = p.Name;
+                    Action set = () =>
                     {
-                        FieldInfo field = f; JToken value = p.Value; object obj = target;
-                        deferred.Add(() => field.SetValue(obj, Convert(value, field.FieldType, owner, field.Name)));
-                        continue;
-                    }
-                    if (f != null) { f.SetValue(target, Convert(p.Value, f.FieldType, owner, p.Name)); continue; }
-                    PropertyInfo prop = t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    if (prop != null && prop.CanWrite) { prop.SetValue(target, Convert(p.Value, prop.PropertyType, owner, p.Name)); continue; }
-                    throw new InvalidOperationException("'" + t.Name + "' has no field '" + p.Name + "' for prefab data");
+                        GameObject outer = currentOwner;
+                        currentOwner = owner;
+                        try { object v = Convert(value, memberType, owner, name); if (f != null) f.SetValue(obj, v); else prop.SetValue(obj, v); }
+                        finally { currentOwner = outer; }
+                    };
+                    if (SceneReferences(p.Value)) deferred.Add(set); else set();
                 }
             }
             finally { currentOwner = previous; }
