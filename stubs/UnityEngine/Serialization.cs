@@ -331,10 +331,12 @@ namespace UnityEngine
             return token.Type == JTokenType.String && ((string)token).StartsWith("@")
                 || token is JArray a && a.Any(e => e.Type == JTokenType.String && ((string)e).StartsWith("@"));
         }
-        internal static void RunDeferred()
+        // A prefab loaded while a scene is being built sets only its own references (those queued after the mark).
+        internal static int DeferredMark() { return deferred.Count; }
+        internal static void RunDeferred(int from = 0)
         {
-            Action[] all = deferred.ToArray();
-            deferred.Clear();
+            Action[] all = deferred.Skip(from).ToArray();
+            deferred.RemoveRange(from, deferred.Count - from);
             foreach (Action a in all) a();
         }
         static Object SceneReference(string path, Type type)
