@@ -152,7 +152,12 @@ namespace UnityEngine
                 foreach (object e in (IList)v) copy.Add(CloneValue(e, map, serializedOnly));
                 return copy;
             }
-            if (v is Events.UnityEventBase) return Activator.CreateInstance(t);
+            if (v is Events.UnityEventBase ev)
+            {
+                Events.UnityEventBase copy = (Events.UnityEventBase)Activator.CreateInstance(t);
+                copy.CopyPersistentCalls(ev, o => o != null && map.TryGetValue(o, out object m) ? (Object)m : o);
+                return copy;
+            }
             if (IsDataClass(t))
             {
                 object copy = New(t);
@@ -331,10 +336,12 @@ namespace UnityEngine
             return token.Type == JTokenType.String && ((string)token).StartsWith("@")
                 || token is JArray a && a.Any(e => e.Type == JTokenType.String && ((string)e).StartsWith("@"));
         }
-        internal static void RunDeferred()
+        internal static int DeferredCount { get { return deferred.Count; } }
+        // Runs the references deferred since 'from' (a prefab built while a scene is being built runs only its own).
+        internal static void RunDeferred(int from = 0)
         {
-            Action[] all = deferred.ToArray();
-            deferred.Clear();
+            Action[] all = deferred.Skip(from).ToArray();
+            deferred.RemoveRange(from, deferred.Count - from);
             foreach (Action a in all) a();
         }
         static Object SceneReference(string path, Type type)
@@ -396,6 +403,19 @@ namespace UnityEngine
                     FieldInfo f = null;
                     for (Type b = t; b != null && f == null; b = b.BaseType)
                         f = b.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    Type memberType = f != null ? f.FieldType : t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.PropertyType;
+                    if (memberType != null && typeof(Events.UnityEventBase).IsAssignableFrom(memberType) && p.Value is JArray calls)
+                    {
+                        PropertyInfo eventProp = f == null ? t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+                        Events.UnityEventBase ev = (Events.UnityEventBase)(f != null ? f.GetValue(target) : eventProp.GetValue(target));
+                        if (ev == null)
+                        {
+                            ev = (Events.UnityEventBase)Activator.CreateInstance(memberType);
+                            if (f != null) f.SetValue(target, ev); else eventProp.SetValue(target, ev);
+                        }
+                        AddPersistentCalls(ev, calls, owner);
+                        continue;
+                    }
                     if (f != null && SceneReferences(p.Value))
                     {
                         FieldInfo field = f; JToken value = p.Value; object obj = target;
@@ -409,6 +429,22 @@ namespace UnityEngine
                 }
             }
             finally { currentOwner = previous; }
+        }
+
+        // A persistent call in data: { "target": reference (default: the object itself), "method": "Name", "arg": value }.
+        static void AddPersistentCalls(Events.UnityEventBase ev, JArray calls, GameObject owner)
+        {
+            foreach (JObject data in calls.Cast<JObject>())
+            {
+                Events.UnityEventBase.PersistentCall call = new Events.UnityEventBase.PersistentCall { methodName = (string)data["method"] };
+                JToken arg = data["arg"];
+                if (arg != null) { call.hasArgument = true; call.argument = arg is JValue jv ? jv.Value : null; }
+                JToken target = data["target"];
+                if (target == null) call.target = owner;
+                else if (SceneReferences(target)) deferred.Add(() => call.target = ToReference(target, typeof(GameObject), owner, "target"));
+                else call.target = ToReference(target, typeof(GameObject), owner, "target");
+                ev.persistentCalls.Add(call);
+            }
         }
 
         static object Convert(JToken token, Type type, GameObject owner, string name)
