@@ -543,7 +543,7 @@ public class InventoryController : MonoBehaviour
         GainCurrency(CurrenciesDatabase.CurrencyType.Premium, quantityToBuy);
         AnalyticsController.instance.Event_GainedCurrencyPremium((uint)quantityToBuy, GetPremiumCurrencyAmount());
 
-		if (updateText)
+		if (updateText && MenuManager.instance)
 		{
 			MenuManager.instance.RefreshTopBarValues();
 
