@@ -87,12 +87,12 @@ namespace UnityEngine
             }
             bool outer = Host.buildingAsset;
             Host.buildingAsset = true;
-            int mark = Serialization.DeferredMark;
             try
             {
+                int deferredFrom = Serialization.DeferredCount;
                 GameObject go = new GameObject(name, true);
                 Serialization.BuildObject(go, data);
-                Serialization.RunDeferred(mark);
+                Serialization.RunDeferred(deferredFrom);
                 foreach (GameObject g in go.SelfAndDescendants(true))
                     foreach (Component c in g.components.ToArray()) Serialization.FillReferences(c, 0);
                 return go;
