@@ -89,9 +89,10 @@ namespace UnityEngine
             Host.buildingAsset = true;
             try
             {
+                int mark = Serialization.DeferredMark;
                 GameObject go = new GameObject(name, true);
                 Serialization.BuildObject(go, data);
-                Serialization.RunDeferred();
+                Serialization.RunDeferred(mark);
                 foreach (GameObject g in go.SelfAndDescendants(true))
                     foreach (Component c in g.components.ToArray()) Serialization.FillReferences(c, 0);
                 return go;

@@ -175,11 +175,15 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in SerializedFields(obj.GetType()))
             {
+                if (noneFields.TryGetValue(obj, out HashSet<FieldInfo> none) && none.Contains(f)) continue;
                 object v = f.GetValue(obj);
                 object filled = FillValue(v, f.FieldType, f.Name, owner, depth);
                 if (!ReferenceEquals(filled, v) || f.FieldType.IsValueType) f.SetValue(obj, filled);
             }
         }
+
+        // Fields that the data sets to null on purpose (a reference left at None in the scene or prefab): kept null.
+        static readonly ConditionalWeakTable<object, HashSet<FieldInfo>> noneFields = new ConditionalWeakTable<object, HashSet<FieldInfo>>();
 
         static object FillValue(object v, Type type, string name, GameObject owner, int depth)
         {
@@ -331,10 +335,12 @@ namespace UnityEngine
             return token.Type == JTokenType.String && ((string)token).StartsWith("@")
                 || token is JArray a && a.Any(e => e.Type == JTokenType.String && ((string)e).StartsWith("@"));
         }
-        internal static void RunDeferred()
+        // Runs the references deferred since the mark (a prefab loaded while a scene is being built resolves only its own).
+        internal static int DeferredMark { get { return deferred.Count; } }
+        internal static void RunDeferred(int mark = 0)
         {
-            Action[] all = deferred.ToArray();
-            deferred.Clear();
+            Action[] all = deferred.Skip(mark).ToArray();
+            deferred.RemoveRange(mark, deferred.Count - mark);
             foreach (Action a in all) a();
         }
         static Object SceneReference(string path, Type type)
@@ -402,6 +408,7 @@ namespace UnityEngine
                         deferred.Add(() => field.SetValue(obj, Convert(value, field.FieldType, owner, field.Name)));
                         continue;
                     }
+                    if (f != null && p.Value.Type == JTokenType.Null && typeof(Object).IsAssignableFrom(f.FieldType)) noneFields.GetOrCreateValue(target).Add(f);
                     if (f != null) { f.SetValue(target, Convert(p.Value, f.FieldType, owner, p.Name)); continue; }
                     PropertyInfo prop = t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (prop != null && prop.CanWrite) { prop.SetValue(target, Convert(p.Value, prop.PropertyType, owner, p.Name)); continue; }
