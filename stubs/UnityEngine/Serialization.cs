@@ -120,6 +120,7 @@ namespace UnityEngine
         internal static void CopyFields(object src, object dst, Dictionary<object, object> map, bool serializedOnly)
         {
             map[src] = dst;
+            if (noneFields.TryGetValue(src, out HashSet<FieldInfo> none)) noneFields.AddOrUpdate(dst, new HashSet<FieldInfo>(none));
             IEnumerable<FieldInfo> fields = serializedOnly ? SerializedFields(src.GetType()) : AllFields(src.GetType());
             foreach (FieldInfo f in fields) f.SetValue(dst, CloneValue(f.GetValue(src), map, serializedOnly));
         }
