@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -12,23 +13,39 @@ public static class Player
     // the scenes in build order; "SceneLoader" is build index 0
     public static readonly string[] BuildScenes = { "SceneLoader", "Intro", "MissionSelect", "Menu", "MenuLevel" };
 
-    // scene name -> its root objects, from Scenes/<name>.json: { "RootName": { "Component": { fields }, ... }, ... }
+    // scene name -> its root objects, from Scenes/<name>.json: { "RootName": { "Component": { fields }, ... }, ... };
+    // a file starting with "$base": "Other" holds the roots of Scenes/Other.json, where its own roots replace those
+    // of the same name, and its other roots come after them
     static Dictionary<string, SceneRoot[]> SceneTable()
     {
-        Dictionary<string, SceneRoot[]> table = new Dictionary<string, SceneRoot[]>();
+        Dictionary<string, JObject> files = new Dictionary<string, JObject>();
         foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Scenes"), "*.json"))
-        {
-            List<SceneRoot> roots = new List<SceneRoot>();
-            foreach (JProperty root in JObject.Parse(File.ReadAllText(file)).Properties())
-                roots.Add(new SceneRoot(root.Name, (JObject)root.Value));
-            table[Path.GetFileNameWithoutExtension(file)] = roots.ToArray();
-        }
+            files[Path.GetFileNameWithoutExtension(file)] = JObject.Parse(File.ReadAllText(file));
+        Dictionary<string, SceneRoot[]> table = new Dictionary<string, SceneRoot[]>();
+        foreach (KeyValuePair<string, JObject> file in files)
+            table[file.Key] = Roots(file.Value, files).ToArray();
         return table;
     }
 
-    // any other scene is a mission scene, as MasterController treats it
+    static List<SceneRoot> Roots(JObject scene, Dictionary<string, JObject> files)
+    {
+        List<SceneRoot> roots = scene["$base"] != null ? Roots(files[(string)scene["$base"]], files) : new List<SceneRoot>();
+        foreach (JProperty root in scene.Properties())
+        {
+            if (root.Name == "$base") continue;
+            int i = roots.FindIndex(r => r.name == root.Name);
+            if (i >= 0) roots[i] = new SceneRoot(root.Name, (JObject)root.Value);
+            else roots.Add(new SceneRoot(root.Name, (JObject)root.Value));
+        }
+        return roots;
+    }
+
+    // any other scene is a mission scene, as MasterController treats it: C<c>_A<a>_M<m>_D<d> is laid out as its act,
+    // Scenes/C<c>_A<a>.json, when the act has its own roots (the boss act), else as Scenes/Mission.json
     static SceneRoot[] MissionScene(string name)
     {
+        Match act = Regex.Match(name, @"^(C\d+_A\d+)_M\d+_D\d+$");
+        if (act.Success && Host.Scenes.TryGetValue(act.Groups[1].Value, out SceneRoot[] roots)) return roots;
         return Host.Scenes["Mission"];
     }
 
