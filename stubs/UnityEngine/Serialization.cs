@@ -137,6 +137,12 @@ namespace UnityEngine
             if (v == null) return null;
             Type t = v.GetType();
             if (v is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
+            if (IsDataStruct(t))
+            {
+                object copy = Activator.CreateInstance(t);
+                foreach (FieldInfo f in serializedOnly ? SerializedFields(t) : AllFields(t)) f.SetValue(copy, CloneValue(f.GetValue(v), map, serializedOnly));
+                return copy;
+            }
             if (t.IsValueType || v is string) return v;
             if (map.TryGetValue(v, out object seen)) return seen;
             if (v is Array a)
