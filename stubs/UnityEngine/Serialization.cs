@@ -120,6 +120,7 @@ namespace UnityEngine
         internal static void CopyFields(object src, object dst, Dictionary<object, object> map, bool serializedOnly)
         {
             map[src] = dst;
+            if (noneFields.TryGetValue(src, out HashSet<FieldInfo> none)) noneFields.AddOrUpdate(dst, new HashSet<FieldInfo>(none));
             IEnumerable<FieldInfo> fields = serializedOnly ? SerializedFields(src.GetType()) : AllFields(src.GetType());
             foreach (FieldInfo f in fields) f.SetValue(dst, CloneValue(f.GetValue(src), map, serializedOnly));
         }
@@ -136,6 +137,12 @@ namespace UnityEngine
             if (v == null) return null;
             Type t = v.GetType();
             if (v is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
+            if (IsDataStruct(t))
+            {
+                object copy = Activator.CreateInstance(t);
+                foreach (FieldInfo f in serializedOnly ? SerializedFields(t) : AllFields(t)) f.SetValue(copy, CloneValue(f.GetValue(v), map, serializedOnly));
+                return copy;
+            }
             if (t.IsValueType || v is string) return v;
             if (map.TryGetValue(v, out object seen)) return seen;
             if (v is Array a)
@@ -180,11 +187,15 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in SerializedFields(obj.GetType()))
             {
+                if (noneFields.TryGetValue(obj, out HashSet<FieldInfo> none) && none.Contains(f)) continue;
                 object v = f.GetValue(obj);
                 object filled = FillValue(v, f.FieldType, f.Name, owner, depth);
                 if (!ReferenceEquals(filled, v) || f.FieldType.IsValueType) f.SetValue(obj, filled);
             }
         }
+
+        // Fields that the data sets to null on purpose (a reference left at None in the scene or prefab): kept null.
+        static readonly ConditionalWeakTable<object, HashSet<FieldInfo>> noneFields = new ConditionalWeakTable<object, HashSet<FieldInfo>>();
 
         static object FillValue(object v, Type type, string name, GameObject owner, int depth)
         {
@@ -417,6 +428,7 @@ namespace UnityEngine
                         continue;
                     }
                     if (f == null && (prop == null || !prop.CanWrite)) throw new InvalidOperationException("'" + t.Name + "' has no field '" + p.Name + "' for prefab data");
+                    if (f != null && p.Value.Type == JTokenType.Null && typeof(Object).IsAssignableFrom(f.FieldType)) noneFields.GetOrCreateValue(target).Add(f);
                     object obj = target; JToken value = p.Value; string name = p.Name;
                     Action set = () =>
                     {

@@ -15,10 +15,9 @@ public class TimelineTests : GameTest
     [Fact]
     public void TimelineEventsReachTheirTargetOnceTheirTimeHasPassed()
     {
+        StartGame();
         Receiver target = new GameObject("Door").AddComponent<Receiver>();
         GameObject timeline = new GameObject("Timeline");
-        Object.DontDestroyOnLoad(target.gameObject);
-        Object.DontDestroyOnLoad(timeline);
         timeline.SetActive(false);
         PlayableDirectorEvents events = timeline.AddComponent<PlayableDirectorEvents>();
         events.timelineEvents.Add(new PlayableDirectorEvents.TimelineEventMessage { function = "Open", executionTime = 2f, gameObject = target.gameObject, parameterType = PlayableDirectorEvents.TimelineEventMessage.ParameterType._int, intParameter = 7 });
