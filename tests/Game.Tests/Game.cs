@@ -10,6 +10,7 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    int exceptionsBeforeScene;
 
     protected GameTest()
     {
@@ -20,9 +21,22 @@ public abstract class GameTest : IDisposable
     // starts the program and runs until the first scene after SceneLoader is up
     protected void StartGame()
     {
-        Player.Start();
-        Assert.True(Host.RunUntil(() => Host.ActiveSceneName != "SceneLoader" && !FXLoadingAnimationController.instance.GetCalledLoadNextScene(), 600));
-        Host.Run(10);
+        Action<string> watch = name => { if (name != "SceneLoader") exceptionsBeforeScene = Host.Exceptions.Count; };
+        Host.SceneLoaded += watch;
+        try
+        {
+            Player.Start();
+            Assert.True(Host.RunUntil(() => Host.ActiveSceneName != "SceneLoader" && !FXLoadingAnimationController.instance.GetCalledLoadNextScene(), 600));
+            Host.Run(10);
+        }
+        finally { Host.SceneLoaded -= watch; }
+    }
+
+    // no exception since the first scene after the boot scene loaded (the boot scene's MasterController takes the
+    // mission branch and its StartMissions stops at the missing MenuSettingsController, as in the game)
+    protected void AssertNoNewExceptions()
+    {
+        Assert.Empty(Host.Exceptions.GetRange(exceptionsBeforeScene, Host.Exceptions.Count - exceptionsBeforeScene).ConvertAll(e => e.GetType().Name + ": " + e.Message + e.StackTrace));
     }
 
     // a player who has reached the given stage starts the program (it ends in MissionSelect from stage 2)
