@@ -365,9 +365,8 @@ public class InventoryController : MonoBehaviour
 	public void RecoverAllTokensByCurrencyPremium(int cost)
 	{
 		// remove premium currency
-		SpendCurrencyPremium(cost);
-
-		RecoverAllTokensAfterBought();
+		if (SpendCurrencyPremium(cost))
+			RecoverAllTokensAfterBought();
 	}
 
 	public void RecoverTokens(int quantityRecovered)
@@ -416,7 +415,7 @@ public class InventoryController : MonoBehaviour
 
 	public bool GetEndlessTokens()
 	{
-		return false;
+		return GetEndlessTokensTimeLeft() > 0;
 	}
 
 	public void StartEndlessTokens(float hoursQuantity)
