@@ -35,6 +35,7 @@ public class MenuReceivedEquippablePopUp : MonoBehaviour
     {
         title.text = TextController.instance.TranslateAndChangeCase("titleYouGot", TextController.ChangeCase.Upper);
         buttonCloseText.text = TextController.instance.TranslateAndChangeCase("titleOk", TextController.ChangeCase.Upper);
+        buttonClose.onClick.RemoveAllListeners();
         buttonClose.onClick.AddListener(() => ButtonConfirm());
         MyChild.SetActive(true);
         sepListCount = sepList.Count;
