@@ -147,7 +147,15 @@ public class AdsController : MonoBehaviour
 
         if (!MenuManager.instance && MasterController.instance && MasterController.instance.MenuUIController)
         {
-            MasterController.instance.MenuUIController.UpdateCurrencies();
+            //Old Menu hub: the free diamonds show the "+N" toast, whose animation counts the diamonds up
+            if (pack.key == freeCurrencyPremiumPackKey)
+            {
+                MasterController.instance.MenuUIController.AnimateCurrencyPremiumAds();
+            }
+            else
+            {
+                MasterController.instance.MenuUIController.UpdateCurrencies();
+            }
         }
     }
 
