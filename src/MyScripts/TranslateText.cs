@@ -38,7 +38,7 @@ public class TranslateText : MonoBehaviour
         {
             if (typing)
             {
-                TextController.instance.TranslateAndWriteTextTyping(myText, tagNameOrIndex, startDelay, typingDelay, true, changeCase);
+                TextController.instance.TranslateAndWriteTextTyping(myText, tagNameOrIndex, startDelay, typingDelay, false, true, changeCase);
             }
             else
             {
@@ -49,7 +49,7 @@ public class TranslateText : MonoBehaviour
         {
             if (typing)
             {
-                TextController.instance.TranslateAndWriteTextTyping(myTextMesh, tagNameOrIndex, startDelay, typingDelay, true);
+                TextController.instance.TranslateAndWriteTextTyping(myTextMesh, tagNameOrIndex, startDelay, typingDelay, false, true);
             }
             else
             {
