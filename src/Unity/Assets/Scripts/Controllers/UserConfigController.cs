@@ -22,8 +22,8 @@ public class UserConfigController : MonoBehaviour
 		"PORTUGUÊS BR",
 		"中文(简体)",
 		"中文(繁體)",
-		"ESPAÑOL",
 		"ROMÂNESC",
+		"ESPAÑOL",
 		"العربية",
 		"FRANÇAIS",
 		"DEUTSCH"};
