@@ -20,7 +20,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         static LogCallback registered;
-        internal static SystemLanguage systemLanguageValue = SystemLanguage.English;
 
         // the folder PlayerPrefs and saved files live in; the variable GAME_PERSISTENT_DATA_PATH points it elsewhere
         public static string persistentDataPath
@@ -46,7 +45,7 @@ namespace UnityEngine
         public static string unityVersion { get { return "2019.4"; } }
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage { get { return systemLanguageValue; } }
+        public static SystemLanguage systemLanguage { get { return Host.systemLanguage; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
 
         public static void Quit() { Host.QuitRequested = true; }

@@ -559,7 +559,9 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool down) { Input.SetButton(button, down); }
         public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
         public static void SetTouches(params Touch[] touches) { Input.touchesValue = touches; }
-        public static void SetSystemLanguage(SystemLanguage language) { Application.systemLanguageValue = language; }
+        // the device's language: a new start of the player (Reset) keeps it, as the device does
+        internal static SystemLanguage systemLanguage = SystemLanguage.English;
+        public static void SetSystemLanguage(SystemLanguage language) { systemLanguage = language; }
         #endregion
     }
 
