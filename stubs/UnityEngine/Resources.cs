@@ -52,6 +52,9 @@ namespace UnityEngine
             if (File.Exists(file)) asset = Build(JObject.Parse(File.ReadAllText(file)), Path.GetFileName(path));
             else if (IsArt(type)) asset = Placeholder(type, Path.GetFileName(path));
             else return null;
+            // a mixer's snapshot is kept in the mixer's asset: "Mixer/Snapshot" belongs to the mixer "Mixer"
+            if (asset is Audio.AudioMixerSnapshot snapshot && path.Contains("/"))
+                snapshot.audioMixer = Load<Audio.AudioMixer>(path.Substring(0, path.LastIndexOf('/')));
             assets[path] = asset;
             return asset;
         }
