@@ -16,6 +16,7 @@ public abstract class GameTest : IDisposable
     {
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dataPath);
+        PlayerPrefs.DeleteAll(); // the last test's values are still in memory until the next start
     }
 
     // starts the program and runs until the first scene after SceneLoader is up
