@@ -489,7 +489,7 @@ public class TutorialsController : MonoBehaviour
         CameraUIEvents.SetActive(true);
         cameraUIEvents.enabled = true;
 
-        eventsToPlay[tutorialIndex].Action();
+        eventsToPlay[0].Action();
 
         while (!proceed)
         {
@@ -628,7 +628,7 @@ public class TutorialsController : MonoBehaviour
 
     public void SetTargetFingerPointer(GameObject newTargetObj)
     {
-        SetTargetFingerPointer(newTargetObj, null, false, false);
+        SetTargetFingerPointer(newTargetObj, newTargetObj, false, false);
     }
     public void SetTargetFingerPointer(GameObject newTargetObj, GameObject objToCopy, bool copyTarget, bool changeMaterial)
     {

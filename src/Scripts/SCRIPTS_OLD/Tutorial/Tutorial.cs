@@ -38,7 +38,7 @@ public class Tutorial : MonoBehaviour
     }
     public bool CheckAvailability()
     {
-        return false;
+        return CheckPlayerPrefs() == 0 && CustomVerificationResult();
     }
     private bool CustomVerificationResult()
     {
