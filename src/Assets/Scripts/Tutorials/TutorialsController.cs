@@ -365,6 +365,7 @@ public class TutorialsController : MonoBehaviour
         StopAllCoroutines();
 
         showingTutorial = true;
+        currentEvent = 0;
 
         if (tutorialPresent)
         {
