@@ -365,6 +365,7 @@ public class TutorialsController : MonoBehaviour
         StopAllCoroutines();
 
         showingTutorial = true;
+        currentEvent = 0;
 
         if (tutorialPresent)
         {
@@ -489,7 +490,7 @@ public class TutorialsController : MonoBehaviour
         CameraUIEvents.SetActive(true);
         cameraUIEvents.enabled = true;
 
-        eventsToPlay[tutorialIndex].Action();
+        eventsToPlay[0].Action();
 
         while (!proceed)
         {
@@ -628,7 +629,7 @@ public class TutorialsController : MonoBehaviour
 
     public void SetTargetFingerPointer(GameObject newTargetObj)
     {
-        SetTargetFingerPointer(newTargetObj, null, false, false);
+        SetTargetFingerPointer(newTargetObj, newTargetObj, false, false);
     }
     public void SetTargetFingerPointer(GameObject newTargetObj, GameObject objToCopy, bool copyTarget, bool changeMaterial)
     {
