@@ -1416,6 +1416,7 @@ namespace DraveZo
                                 nextChapterIndex_temp = c;
                                 nextActIndex_temp = a;
                                 nextPhotoIndex_temp = a;
+                                for (int p = 0; p < c; p++) nextPhotoIndex_temp += MenuManager.instance.GetMissionsDatabase().chapters[p].acts.Length;
                                 nextMissionIndex_temp = currentMissionStage;
                                 foundMission = true;
                                 haveNexMission = true;
