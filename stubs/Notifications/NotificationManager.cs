@@ -18,13 +18,15 @@ namespace Assets.SimpleAndroidNotifications
 
     public static class NotificationManager
     {
-        static int nextId = 1;
+        // like the list, the last id outlives the app's process (and the engine's resets), so no id is given twice,
+        // as the plug-in's random ids are not
+        static readonly int[] lastId = new int[1];
         static readonly List<ScheduledNotification> scheduled = new List<ScheduledNotification>();
         public static IReadOnlyList<ScheduledNotification> Scheduled { get { return scheduled; } }
 
         public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon = NotificationIcon.Bell)
         {
-            ScheduledNotification n = new ScheduledNotification { id = nextId++, delay = delay, title = title, message = message, smallIconColor = smallIconColor, smallIcon = smallIcon };
+            ScheduledNotification n = new ScheduledNotification { id = ++lastId[0], delay = delay, title = title, message = message, smallIconColor = smallIconColor, smallIcon = smallIcon };
             scheduled.Add(n);
             return n.id;
         }
