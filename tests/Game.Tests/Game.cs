@@ -69,4 +69,25 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", null);
         try { Directory.Delete(dataPath, true); } catch (IOException) { }
     }
+
+    // the object at "Root/child/..." in the loaded scenes, inactive ones too
+    protected static GameObject At(string path)
+    {
+        string[] parts = path.Split('/', 2);
+        Transform root = System.Array.Find(UnityEngine.Object.FindObjectsOfType<Transform>(true), t => t.parent == null && t.name == parts[0]);
+        return (parts.Length == 1 ? root : root.Find(parts[1])).gameObject;
+    }
+
+    protected static void Click(string path) { At(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke(); }
+
+    // runs until the scene has been loaded (again) and its loading animation is over
+    protected static void RunUntilLoaded(string name)
+    {
+        bool loaded = false;
+        Action<string> watch = n => loaded |= n == name;
+        Host.SceneLoaded += watch;
+        try { Assert.True(Host.RunUntil(() => loaded && !FXLoadingAnimationController.instance.GetCalledLoadNextScene(), 900)); }
+        finally { Host.SceneLoaded -= watch; }
+        Host.Run(10);
+    }
 }
