@@ -116,7 +116,7 @@ public class MenuEquipmentPopUp : MonoBehaviour
                 case MenuUIController.EquipmentType.MainWeapon:
                     WeaponInventory wiMain = GunsController.instance.GetWeaponSorted(weaponMainBoughtSorted[i]);
                     GetContainerScript(i).SetWeaponContainer(MenuUIController.EquipmentType.MainWeapon, weaponMainBought[i], weaponMainBoughtSorted[i],
-                        wiMain.Name, wiMain.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponMainBoughtSorted[i]].currentUpgrade].reloadTime, wiMain.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponMainBoughtSorted[i]].currentUpgrade].normalBulletDamage, wiMain.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponMainBoughtSorted[i]].currentUpgrade].clipSize,
+                        wiMain.Name, wiMain.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponMainBought[i]].currentUpgrade].reloadTime, wiMain.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponMainBought[i]].currentUpgrade].normalBulletDamage, wiMain.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponMainBought[i]].currentUpgrade].clipSize,
                         wiMain.weaponIcon);
                     break;
                 default:
@@ -129,7 +129,7 @@ public class MenuEquipmentPopUp : MonoBehaviour
                     {
                         WeaponInventory wiSpecial = GunsController.instance.GetWeaponSorted(weaponSpecialBoughtSorted[i]);
                         GetContainerScript(i + 1).SetWeaponContainer(MenuUIController.EquipmentType.SpecialWeapon, weaponSpecialBought[i], weaponSpecialBoughtSorted[i],
-                            wiSpecial.Name, wiSpecial.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponSpecialBoughtSorted[i]].currentUpgrade].reloadTime, wiSpecial.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponSpecialBoughtSorted[i]].currentUpgrade].normalBulletDamage, wiSpecial.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponSpecialBoughtSorted[i]].currentUpgrade].clipSize,
+                            wiSpecial.Name, wiSpecial.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponSpecialBought[i]].currentUpgrade].reloadTime, wiSpecial.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponSpecialBought[i]].currentUpgrade].normalBulletDamage, wiSpecial.WeaponUpgrades[SavedDataController.instance.saveDataOnJson.guns[weaponSpecialBought[i]].currentUpgrade].clipSize,
                             wiSpecial.weaponIcon);
                     }
                     break;
