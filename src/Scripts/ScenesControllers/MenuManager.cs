@@ -710,7 +710,7 @@ namespace DraveZo
 
         public int GetSpecialWeaponAmmo()
         {
-            WeaponUpgrades specialWeaponUpgrade = GetWeaponUpgrade(GetSpecialWeapon().weaponIndex, GetSpecialWeapon().currentUpgrade);
+            WeaponUpgrades specialWeaponUpgrade = GetWeaponUpgrade(GetSpecialWeapon().weaponIndex, GetWeaponCurrentUpgradeIndex(GetSpecialWeapon().weaponIndex));
             return specialWeaponUpgrade.clipSize + (specialWeaponUpgrade.clipSize * specialWeaponUpgrade.clips);
         }
 

@@ -850,7 +850,7 @@ namespace DraveZo
                 {
                     if (selectedMissionTemp.specialWeapon != AvailableWeapons.Weapons._NONE)
                     {
-                        WeaponUpgrades weaponUpgradeTemp = MenuManager.instance.GetWeaponUpgrade((int)selectedMissionTemp.specialWeapon, MenuManager.instance.GetWeapon((int)selectedMissionTemp.specialWeapon).currentUpgrade);
+                        WeaponUpgrades weaponUpgradeTemp = MenuManager.instance.GetWeaponUpgrade((int)selectedMissionTemp.specialWeapon, MenuManager.instance.GetWeaponCurrentUpgradeIndex((int)selectedMissionTemp.specialWeapon));
                         ammoTemp = (weaponUpgradeTemp.clips + 1) * weaponUpgradeTemp.clipSize;
                     }
                 }
@@ -867,7 +867,7 @@ namespace DraveZo
                     if (selectedMissionTemp.specialWeapon != AvailableWeapons.Weapons._NONE)
                     {
                         //If the weapon cannot be selected, display the ammo of the mission's weapon with the item bonus applied.
-                        WeaponUpgrades weaponUpgradeTemp = MenuManager.instance.GetWeaponUpgrade((int)selectedMissionTemp.specialWeapon, MenuManager.instance.GetWeapon((int)selectedMissionTemp.specialWeapon).currentUpgrade);
+                        WeaponUpgrades weaponUpgradeTemp = MenuManager.instance.GetWeaponUpgrade((int)selectedMissionTemp.specialWeapon, MenuManager.instance.GetWeaponCurrentUpgradeIndex((int)selectedMissionTemp.specialWeapon));
                         ammoTemp = (weaponUpgradeTemp.clips + 1) * weaponUpgradeTemp.clipSize;
                         for (int itemIndex = 0; itemIndex < selectedMissionTemp.itemsKeys.Count; itemIndex++)
                         {
