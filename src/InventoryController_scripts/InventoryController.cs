@@ -92,6 +92,7 @@ public class InventoryController : MonoBehaviour
 		CalculatePlayerTotalStars();
 		StartPlayerXP();        
 		StartWeaponsIndex();
+		bigHeadMode = GetBigHeadModePlayerPrefs();
 		
         InitializePlayerPrefs();
 	}
