@@ -16,13 +16,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
     static int Tokens { get { return Inventory.GetTokensQuantity(); } }
     static SaveDataOnJson Save { get { return SavedDataController.instance.saveDataOnJson; } }
 
-    static GameObject Object(string path)
-    {
-        string[] parts = path.Split(new[] { '/' }, 2);
-        GameObject root = GameObject.Find(parts[0]);
-        return parts.Length == 1 ? root : root.transform.Find(parts[1]).gameObject;
-    }
-    static void Click(string path) { Click(Object(path).GetComponent<Button>()); }
+    static new void Click(string path) { Click(At(path).GetComponent<Button>()); }
     static void Click(Button button) { button.onClick.Invoke(); Host.Run(5); }
     static string Text(Component c, string name) { return c.GetComponentsInChildren<Text>(true).First(t => t.name == name).text; }
     static Button ChildButton(Component c, string name) { return c.GetComponentsInChildren<Button>(true).First(b => b.name == name); }
@@ -43,7 +37,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
     {
         StartGame(2);
         Click("Canvas/TopBar/Diamonds");
-        Button pack550 = Object("Canvas/Packs").GetComponentsInChildren<StoreButtonPackController>(true)[1].button;
+        Button pack550 = At("Canvas/Packs").GetComponentsInChildren<StoreButtonPackController>(true)[1].button;
 
         Click(pack550);
         Assert.Equal("currency_premium_pack_01", StandInStore.requested.Last());
@@ -53,7 +47,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         Click(pack550);
         Assert.Equal(550, Diamonds);
         Assert.Equal(new[] { "550" }, YouGotQuantities());
-        Assert.Equal("550", Object("Canvas/TopBar/Diamonds/Text").GetComponent<Text>().text);
+        Assert.Equal("550", At("Canvas/TopBar/Diamonds/Text").GetComponent<Text>().text);
 
         Click(pack550);
         Restart();
@@ -91,7 +85,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         CurrencyPremiumPopUp toast = MasterController.instance.MenuPopUpController.GetCurrencyPremiumPopUp();
         Assert.True(toast.GetPopUpActive());
         Assert.Equal("+2", Text(toast, "Amount"));
-        Text barDiamonds = Object("MenuUI/BarPanel/PremiumCurrency/Quantity").GetComponent<Text>();
+        Text barDiamonds = At("MenuUI/BarPanel/PremiumCurrency/Quantity").GetComponent<Text>();
         Assert.Equal("0", barDiamonds.text);
 
         toast.GetComponentInChildren<MenuCurrencyPremiumEvents>(true).UpdateCurrency(); // the toast's animation event
@@ -162,7 +156,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         Click(ChildButton(popUp, "buyButton"));
         Assert.Equal(new[] { 9, 0 }, new[] { Diamonds, Tokens });
         Assert.False(popUp.GetPopUpActive());
-        Assert.True(Object("Canvas/Packs").activeSelf);
+        Assert.True(At("Canvas/Packs").activeSelf);
 
         MenuManager.instance.RecoverAllTokensByCurrencyPremium();
         Assert.Equal(new[] { 9, 0 }, new[] { Diamonds, Tokens });
@@ -184,7 +178,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         Click("EndlessTokensPopUp/Content/Option1");
         Assert.Equal(70, Diamonds);
         Host.RunSeconds(1);
-        Assert.Matches("^00:59:[0-5][0-9]$", Object("Canvas/TopBar/Tokens/TimeNumber").GetComponent<Text>().text);
+        Assert.Matches("^00:59:[0-5][0-9]$", At("Canvas/TopBar/Tokens/TimeNumber").GetComponent<Text>().text);
 
         LoadScene("MissionSelect");
         Play();
@@ -261,7 +255,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         StartGame();
         Die();
         Assert.Equal(0f, Time.timeScale);
-        Assert.True(Object("CameraContinue/Continue/PanelAdrenalineShot/ButtonWatchVideo").GetComponent<Button>().interactable);
+        Assert.True(At("CameraContinue/Continue/PanelAdrenalineShot/ButtonWatchVideo").GetComponent<Button>().interactable);
 
         Click("CameraContinue/Continue/PanelAdrenalineShot/ButtonWatchVideo");
         GameController game = MasterController.instance.GameController;
@@ -278,7 +272,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         StartGame();
         Die();
         Click("CameraContinue/Continue/PanelAdrenalineShot/ButtonUseDiamonds");
-        Assert.True(Object("CameraContinue/Continue/PanelPurchaseConfirmation").activeSelf);
+        Assert.True(At("CameraContinue/Continue/PanelPurchaseConfirmation").activeSelf);
         Host.RunSeconds(12);
         Assert.True(MasterController.instance.UIController.GetContinueScreenActive());
 

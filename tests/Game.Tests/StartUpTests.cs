@@ -136,7 +136,7 @@ public class StartUpTests : GameTest
         Load(() => loading.LoadNextScene("C1_A2_M1_D1"), "C1_A2_M1_D1");
         Load(loading.LoadFlyByScene, "Flyby_Beach");
         Load(loading.LoadPostBossScene, "C1_A6_PostBoss");
-        Load(loading.LoadMenu, "Menu");
+        Load(loading.LoadMenu, "MissionSelect");
         AssertNoNewExceptions();
     }
 

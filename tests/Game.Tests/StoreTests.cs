@@ -384,6 +384,8 @@ public class StoreTests : GameTest
         StartGame(2);
         PlayerPrefs.SetInt("PLR_timesPlayed", 5);
         PlayerPrefs.SetInt("PLR_timesPlayedTemp", 5);
+        foreach (string tutorial in new[] { "MainMenu", "BuySpecialWeapon", "BuyAdrenaline", "BigHead", "Congratulations" })
+            PlayerPrefs.SetInt("TUT_presented" + tutorial, 1);
         InventoryController.instance.GainCurrency(1, 100);
         LoadScene("Menu");
         Host.RunSeconds(1);
