@@ -158,10 +158,12 @@ namespace UnityEngine.UI
         public virtual void Select() { if (EventSystems.EventSystem.current != null) EventSystems.EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, EventSystems.IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        // a click the event system sends (ExecuteEvents.Execute): the listeners run when the button can be pressed
+        public void OnPointerClick(EventSystems.PointerEventData eventData) { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
     }
 
     public class Toggle : Selectable
