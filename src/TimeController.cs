@@ -413,7 +413,7 @@ public class TimeController : MonoBehaviour {
 		}
 	}
 	public void ChangePlayerSkin(int skinIndex){
-		MasterController.instance.PlayerCharacter.ChangeSkin(0);
+		MasterController.instance.PlayerCharacter.ChangeSkin(skinIndex);
 	}
 
 	/*editor use only*/

@@ -143,7 +143,7 @@ public class InventoryController : MonoBehaviour
 	public int CalculatePlayerAccumulatedHighScore()
 	{
 		int accumulatedHighScore = 0;
-		int numberOfMissions = 62;
+		int numberOfMissions = SavedDataController.instance.saveDataOnJson.missions.Count;
 		for (int i = 0; i < numberOfMissions; i++)
 		{
 			accumulatedHighScore += SavedDataController.instance.saveDataOnJson.missions[i].score;
@@ -599,7 +599,7 @@ public class InventoryController : MonoBehaviour
 
 	public void BonusPlayerXP(int bonus)        
 	{
-		playerXP = GetPlayerXP() + bonus;
+		SetPlayerXP(GetPlayerXP() + bonus);
 	}
 
 
@@ -1315,8 +1315,8 @@ public class InventoryController : MonoBehaviour
 
 		for (int i = indexToRemove.Count - 1; i >= 0; i--)
 		{
-			SavedDataController.instance.saveDataOnJson.items.RemoveAt(indexToRemove[i]);
-			ItemsDatabase.RemoveItem(indexToRemove[i]);
+			SavedDataController.instance.saveDataOnJson.items.RemoveAt(items[indexToRemove[i]].index);
+			ItemsDatabase.RemoveItem(items[indexToRemove[i]].index);
 			items.RemoveAt(indexToRemove[i]);
 		}
 

@@ -2001,7 +2001,6 @@ public class GameController : MonoBehaviour {
 
     private void CalculateMissionXP()
     {
-        InventoryController.instance.BonusPlayerXP(GetMissionXP());
         AnalyticsController.instance.Event_GainedExperience((uint)GetMissionXP(), InventoryController.instance.GetPlayerXP());
     }
 
