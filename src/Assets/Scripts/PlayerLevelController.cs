@@ -650,9 +650,13 @@ public class PlayerLevelController : MonoBehaviour
 		SavedDataController.instance.SaveGameData();
 	}
 
+	/// <summary>
+	/// XP was gained since it was last presented: the Menu's XP pop-up fills the bar up to it (and through the
+	/// levels reached). The Menu's level bars (UpdateProgressBars) expect that pop-up whenever XP is left to present.
+	/// </summary>
 	public bool CheckNewLevelAchieved()
 	{
-		return GetNewPlayerLevel() > GetCurrentPlayerLevel();
+		return GetPlayerXP() > GetPlayerXPTemp();
 	}
 
 	/// <summary>
