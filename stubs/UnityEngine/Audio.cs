@@ -1,4 +1,5 @@
-// Stand-in for the engine's audio: plain sources, clips and mixer; playing makes no sound, but the state reads back.
+// Stand-in for the engine's audio: plain sources, clips and mixer; playing makes no sound, but the state reads back
+// (a playing source's position runs on in real time and a clip that doesn't loop ends).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,7 +24,9 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
+        // a new clip stops the source and starts from its beginning
+        AudioClip currentClip;
+        public AudioClip clip { get { return currentClip; } set { if (value != currentClip) { playing = false; position = 0f; } currentClip = value; } }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
@@ -40,18 +43,38 @@ namespace UnityEngine
         public int priority { get; set; } = 128;
         public AudioRolloffMode rolloffMode { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public bool isPlaying { get; private set; }
-        public float time { get; set; }
-        public int timeSamples { get; set; }
+        // the playing position runs in real time (times the pitch) from where it was set or played; a clip that
+        // doesn't loop stops at its end, and the position goes back to its start, as in the engine
+        bool playing;
+        float position, positionSetAt;
+        float Position
+        {
+            get
+            {
+                if (!playing) return position;
+                float now = position + (Time.unscaledTime - positionSetAt) * pitch;
+                float length = clip != null ? clip.length : 0f;
+                if (length > 0f && (now >= length || now < 0f))
+                {
+                    if (!loop) { playing = false; position = 0f; return 0f; }
+                    now = Mathf.Repeat(now, length);
+                }
+                return now;
+            }
+            set { position = value; positionSetAt = Time.unscaledTime; }
+        }
+        public bool isPlaying { get { _ = Position; return playing; } }
+        public float time { get { return Position; } set { Position = value; } }
+        public int timeSamples { get { return clip != null ? (int)(Position * clip.frequency) : 0; } set { Position = clip != null ? (float)value / clip.frequency : 0f; } }
         // every clip started through PlayOneShot, for what reads back what was played
         public List<AudioClip> playedOneShots { get; } = new List<AudioClip>();
-        public void Play() { isPlaying = clip != null; time = 0f; }
+        public void Play() { Position = Position; playing = clip != null; }
         public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float delay) { Play(); }
         public void PlayScheduled(double time) { Play(); }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = clip != null; }
+        public void Stop() { playing = false; position = 0f; }
+        public void Pause() { Position = Position; playing = false; }
+        public void UnPause() { Position = Position; playing = clip != null; }
         public void PlayOneShot(AudioClip clip) { playedOneShots.Add(clip); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { playedOneShots.Add(clip); }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
