@@ -282,7 +282,7 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             MissingMemberHandling = MissingMemberHandling.Ignore,
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
-            Converters = { new ObjectReferenceConverter() },
+            Converters = { new ObjectReferenceConverter(), new UnityEventConverter() },
         };
         static readonly JsonSerializer serializer = JsonSerializer.Create(Settings);
 
@@ -314,6 +314,22 @@ namespace UnityEngine
             {
                 writer.WriteStartObject(); writer.WritePropertyName("instanceID"); writer.WriteValue(((Object)value).GetInstanceID()); writer.WriteEndObject();
             }
+        }
+
+        // A UnityEvent inside serialized data (an EventTrigger entry's callback): its persistent calls as an array.
+        // Such data is set once the scene's roots exist when it names any of them, so the targets resolve at once.
+        class UnityEventConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) { return typeof(Events.UnityEventBase).IsAssignableFrom(objectType); }
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer s)
+            {
+                JToken token = JToken.Load(reader);
+                Events.UnityEventBase ev = (Events.UnityEventBase)Activator.CreateInstance(objectType);
+                if (token is JArray calls) AddPersistentCalls(ev, calls, currentOwner, false);
+                return ev;
+            }
+            public override bool CanWrite { get { return false; } }
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer s) { throw new NotSupportedException(); }
         }
 
         static Object ToReference(JToken token, Type type, GameObject owner, string name)
@@ -444,7 +460,7 @@ namespace UnityEngine
         }
 
         // A persistent call in data: { "target": reference (default: the object itself), "method": "Name", "arg": value }.
-        static void AddPersistentCalls(Events.UnityEventBase ev, JArray calls, GameObject owner)
+        static void AddPersistentCalls(Events.UnityEventBase ev, JArray calls, GameObject owner, bool deferSceneTargets = true)
         {
             foreach (JObject data in calls.Cast<JObject>())
             {
@@ -453,7 +469,7 @@ namespace UnityEngine
                 if (arg != null) { call.hasArgument = true; call.argument = arg is JValue jv ? jv.Value : null; }
                 JToken target = data["target"];
                 if (target == null) call.target = owner;
-                else if (SceneReferences(target)) deferred.Add(() => call.target = ToReference(target, typeof(GameObject), owner, "target"));
+                else if (deferSceneTargets && SceneReferences(target)) deferred.Add(() => call.target = ToReference(target, typeof(GameObject), owner, "target"));
                 else call.target = ToReference(target, typeof(GameObject), owner, "target");
                 ev.persistentCalls.Add(call);
             }
