@@ -80,6 +80,8 @@ public abstract class ActorPooler : MonoBehaviour
 
         humanControllerTemp = objTemp.GetComponent<HumanController>();
         SetHumanType();
+        //The material the body gets back after each hit blink
+        humanControllerTemp.SetInitialMaterial(humanControllerTemp.GetMyCustomLOD().GetMaterialHIGH());
 
         pooledObjects.Add(objTemp);
         return objTemp;
@@ -98,6 +100,10 @@ public abstract class ActorPooler : MonoBehaviour
         {
             usedObjects.Add(actor);
         }
+
+        //The actor joins the characters in action until it dies or leaves the scene
+        //(HumanController.RemoveCharacterFromAction, HostageController.DoneAnimation)
+        MasterController.instance.GameController.AddActiveCharacter(actor);
 
         return actor;
     }
