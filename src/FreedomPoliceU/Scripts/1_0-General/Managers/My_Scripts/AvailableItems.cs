@@ -328,7 +328,7 @@ public class AvailableItems : MonoBehaviour
 
                     if (ItemEquipped(i).shieldQuantity > 0)
                     {
-                        _shieldsQuantity += ItemEquipped(i).shieldQuantity;
+                        _shieldsQuantity = ItemEquipped(i).shieldQuantity;
                         MasterController.instance.GameController.GainShields(_shieldsQuantity);
                         itemWasUsed = true;
                     }
