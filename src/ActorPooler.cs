@@ -99,6 +99,10 @@ public abstract class ActorPooler : MonoBehaviour
             usedObjects.Add(actor);
         }
 
+        //The actor joins the characters in action until it dies or leaves the scene
+        //(HumanController.RemoveCharacterFromAction, HostageController.DoneAnimation)
+        MasterController.instance.GameController.AddActiveCharacter(actor);
+
         return actor;
     }
 }
