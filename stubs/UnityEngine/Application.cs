@@ -37,8 +37,9 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isMobilePlatform { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
+        // the player runs in play mode; only the host's editor update (Host.RunEditorUpdate) runs in the editor, out of play mode
+        public static bool isEditor { get { return Host.editMode; } }
+        public static bool isPlaying { get { return !Host.editMode; } }
         public static bool isFocused { get { return true; } }
         public static string version { get; set; } = "1.0";
         public static string productName { get { return "Sniper"; } }

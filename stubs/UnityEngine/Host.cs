@@ -546,6 +546,46 @@ namespace UnityEngine
         }
         #endregion
 
+        #region editor
+        // What Unity's editor does for the game's editor tools. A component's context-menu item, chosen by its name: the
+        // method marked [ContextMenu("item")], or the function a field's [ContextMenuItem("item", "function")] names; it
+        // runs on the component as it is. An editor update of a scene object out of play mode: its enabled scripts marked
+        // [ExecuteInEditMode] or [ExecuteAlways] get Start (once), then Update and LateUpdate, while Application.isEditor
+        // is true and Application.isPlaying false.
+        internal static bool editMode;
+
+        public static bool RunContextMenu(Component target, string item)
+        {
+            const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            {
+                MethodInfo menuMethod = t.GetMethods(members).FirstOrDefault(mi => mi.GetParameters().Length == 0
+                    && mi.GetCustomAttributes(typeof(ContextMenu), false).Cast<ContextMenu>().Any(a => a.menuItem == item));
+                if (menuMethod != null) { Invoke(target, menuMethod, null); return true; }
+                ContextMenuItemAttribute fieldItem = t.GetFields(members).SelectMany(f => f.GetCustomAttributes(typeof(ContextMenuItemAttribute), false))
+                    .Cast<ContextMenuItemAttribute>().FirstOrDefault(a => a.name == item);
+                if (fieldItem != null) return Call(target, fieldItem.function, null);
+            }
+            return false;
+        }
+
+        public static void RunEditorUpdate(GameObject root)
+        {
+            MonoBehaviour[] scripts = root.SelfAndDescendants(false).SelectMany(g => g.components).OfType<MonoBehaviour>()
+                .Where(m => !m.destroyed && m.isEnabledNow && (m.GetType().IsDefined(typeof(ExecuteInEditMode), false) || m.GetType().IsDefined(typeof(ExecuteAlways), false)))
+                .ToArray();
+            editMode = true;
+            try
+            {
+                foreach (MonoBehaviour m in scripts)
+                    if (!m.started && !m.destroyed) { m.started = true; pendingStart.Remove(m); Call(m, "Start", null); }
+                foreach (MonoBehaviour m in scripts) if (!m.destroyed && m.isEnabledNow) Call(m, "Update", null);
+                foreach (MonoBehaviour m in scripts) if (!m.destroyed && m.isEnabledNow) Call(m, "LateUpdate", null);
+            }
+            finally { editMode = false; }
+        }
+        #endregion
+
         #region logs and input
         internal static void Log(LogType type, string message)
         {
