@@ -23,6 +23,7 @@ public class DevDebugger : MonoBehaviour
     //One icon per SureShotIdleController.PlayerAbility
     [SerializeField] private Sprite[] aiControlIcons;
 
+    private bool fpsLogging;
     private float timeTemp;
     private int minutesTemp, secondsTemp, hundredthsTemp;
     #endregion
@@ -119,9 +120,18 @@ public class DevDebugger : MonoBehaviour
         }
     }
 
+    //Each tap starts the FPS log, the next one stops it: its min, average and max are kept (hudfps.fpsLogValues) and written to the log
     public void ToggleFPSLogging()
     {
-        hudfps.SetBoolAndStartLogging();
+        fpsLogging = !fpsLogging;
+        if (fpsLogging)
+        {
+            hudfps.SetBoolAndStartLogging();
+        }
+        else
+        {
+            hudfps.StopLogging();
+        }
     }
     #endregion
 
