@@ -187,7 +187,7 @@ public class AutoplayCheatsEditorToolsTests : GameTest
         // every act opens, and missions cost no token
         Game.ButtonProceedAction();
         WaitForScene("MissionSelect");
-        Assert.Equal(7, UnlockedActs());
+        Assert.Equal(UnityEngine.Object.FindObjectsOfType<ActPhotoController>().Length, UnlockedActs());
         Find<MissionSelectionScreenController>().ClickEvent_PlayButton("C1_A1_M2_D1");
         WaitForScene("C1_A1_M2_D1");
         Assert.Equal(tokens - 1, InventoryController.instance.GetTokensQuantity());
