@@ -14,7 +14,7 @@ public class AutoplayCheatsEditorToolsTests : GameTest
     static TimeControllerHeaders CameraEvents { get { return MasterController.instance.TimeControllerHeaders; } }
     static SureShotIdleController Ai { get { return MasterController.instance.SureShotIdleController; } }
 
-    static void Click(string overlayButton) { DevDebugger.instance.transform.Find(overlayButton).GetComponent<Button>().onClick.Invoke(); Host.Run(2); }
+    static new void Click(string overlayButton) { DevDebugger.instance.transform.Find(overlayButton).GetComponent<Button>().onClick.Invoke(); Host.Run(2); }
 
     static void WaitForScene(string name)
     {

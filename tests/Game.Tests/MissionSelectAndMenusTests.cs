@@ -10,7 +10,7 @@ public class MissionSelectAndMenusTests : GameTest
     const string Board = "ChapterBoards/Board C", Panels = "Canvas/MainScrollView/MainScroll/Panels/";
 
     static GameObject Go(string path) { return GameObject.Find(path); }
-    static void Click(string path) { Go(path).GetComponent<Button>().onClick.Invoke(); Host.Run(5); }
+    static new void Click(string path) { Go(path).GetComponent<Button>().onClick.Invoke(); Host.Run(5); }
     static void Click(Button button) { button.onClick.Invoke(); Host.Run(5); }
     static Vector3 Camera() { return Go("Main Camera").transform.position; }
     static string TextOf(Component c, string path) { return c.transform.Find(path).GetComponent<Text>().text; }

@@ -17,7 +17,7 @@ public class StoreTests : GameTest
     static GameObject Get(string path) { GameObject g = GameObject.Find(path); Assert.NotNull(g); return g; }
     static Button Button(string path) { return Get(path).GetComponent<Button>(); }
     static string Text(string path) { return Get(path).GetComponent<Text>().text; }
-    static void Click(string path) { Button(path).onClick.Invoke(); Host.Run(2); }
+    static new void Click(string path) { Button(path).onClick.Invoke(); Host.Run(2); }
     static void Click(Component root, string path) { root.transform.Find(path).GetComponent<Button>().onClick.Invoke(); Host.Run(2); }
 
     // the Yes of the confirmation pop-up the player was asked

@@ -12,7 +12,7 @@ public class TutorialsTests : GameTest
     static string Info { get { return Tut.GetInformationTextComponent().text; } }
     static bool OnTutorialLayer(GameObject target) { return LayerMask.LayerToName(target.layer) == "UIEvents"; }
 
-    static void Click(string button) { Panel.Find(button).GetComponent<Button>().onClick.Invoke(); Host.Run(30); }
+    static new void Click(string button) { Panel.Find(button).GetComponent<Button>().onClick.Invoke(); Host.Run(30); }
 
     // the shown step: its text and whether its target is drawn on the tutorial layer with the finger on it
     static void AssertStep(string info, string target)
