@@ -14,7 +14,6 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Instance { get { return instance; } }
         public IEventsClient Events { get; } = new EventsClient();
         public ISavedGameClient SavedGame { get; } = new SavedGameClient();
-        public bool IsAuthenticated() { return false; }
         public void SignOut() { }
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
@@ -68,10 +67,8 @@ namespace GooglePlayGames.BasicApi
         internal LeaderboardScoreData(string id, ResponseStatus status) { Id = id; Status = status; }
         public string Id { get; }
         public ResponseStatus Status { get; }
-        public bool Valid { get { return Status == ResponseStatus.Success || Status == ResponseStatus.SuccessWithStale; } }
         public string Title { get { return ""; } }
         public IScore[] Scores { get { return new IScore[0]; } }
-        public IScore PlayerScore { get { return null; } }
     }
 
     namespace SavedGame

@@ -31,6 +31,5 @@ namespace Assets.SimpleAndroidNotifications
             return n.id;
         }
         public static void Cancel(int id) { scheduled.RemoveAll(n => n.id == id); }
-        public static void CancelAll() { scheduled.Clear(); }
     }
 }

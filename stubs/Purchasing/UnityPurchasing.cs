@@ -56,7 +56,6 @@ namespace UnityEngine.Purchasing
         public string localizedPriceString { get; internal set; } = "";
         public string localizedTitle { get; internal set; } = "";
         public string localizedDescription { get; internal set; } = "";
-        public string isoCurrencyCode { get; internal set; } = "USD";
         public decimal localizedPrice { get; internal set; }
     }
 
@@ -66,7 +65,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
         public bool availableToPurchase { get { return true; } }
-        public bool hasReceipt { get { return receipt != null; } }
         public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
     }
@@ -77,7 +75,6 @@ namespace UnityEngine.Purchasing
         internal ProductCollection(Product[] products) { this.products = products; }
         public Product[] all { get { return products; } }
         public Product WithID(string id) { return products.FirstOrDefault(p => p.definition.id == id); }
-        public Product WithStoreSpecificID(string id) { return WithID(id); }
     }
 
     public class PurchaseEventArgs

@@ -6,27 +6,12 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
-    }
-
-    public class AnimatorOverrideController : RuntimeAnimatorController { }
-
-    public struct AnimatorStateInfo
-    {
-        public int fullPathHash { get; set; }
-        public int shortNameHash { get; set; }
-        public float normalizedTime { get; set; }
-        public float length { get; set; }
-        public float speed { get; set; }
-        public bool loop { get; set; }
-        public bool IsName(string name) { return Animator.StringToHash(name) == shortNameHash || Animator.StringToHash(name) == fullPathHash; }
-        public bool IsTag(string tag) { return false; }
     }
 
     public class Animator : Behaviour
@@ -42,10 +27,7 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
         public bool isInitialized { get { return gameObject != null && gameObject.activeInHierarchy; } }
-        public bool hasBoundPlayables { get { return runtimeAnimatorController != null; } }
-        public int layerCount { get { return 1; } }
         public Avatar avatar { get; set; }
 
         public static int StringToHash(string name)
@@ -60,7 +42,6 @@ namespace UnityEngine
         public void SetTrigger(int id) { triggers.Add(id); triggerLog.Add(names.TryGetValue(id, out string n) ? n : id.ToString()); }
         public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
         public void ResetTrigger(int id) { triggers.Remove(id); }
-        public bool GetTriggerSet(string name) { return triggers.Contains(StringToHash(name)); }
         public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { parameters[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
@@ -81,24 +62,11 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { currentState = stateNameHash; }
         public void CrossFade(string stateName, float duration) { Play(stateName); }
         public void CrossFade(string stateName, float duration, int layer) { Play(stateName); }
-        public void CrossFadeInFixedTime(string stateName, float duration) { Play(stateName); }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { shortNameHash = currentState, fullPathHash = currentState, normalizedTime = 1f, length = 1f, speed = speed }; }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
-        public bool IsInTransition(int layer) { return false; }
         public void Rebind() { }
         public void Update(float deltaTime) { }
-        public void SetLayerWeight(int layer, float weight) { }
-        public float GetLayerWeight(int layer) { return 1f; }
-        public Transform GetBoneTransform(HumanBodyBones bone) { return transform; }
-        public void SetLookAtPosition(Vector3 position) { }
-        public void SetLookAtWeight(float weight) { }
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 position) { }
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
     }
 
     public class Avatar : Object { }
-    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
-    public enum HumanBodyBones { Hips, LeftUpperLeg, RightUpperLeg, LeftLowerLeg, RightLowerLeg, LeftFoot, RightFoot, Spine, Chest, Neck, Head, LeftShoulder, RightShoulder, LeftUpperArm, RightUpperArm, LeftLowerArm, RightLowerArm, LeftHand, RightHand }
 
     public class AnimationEvent
     {
@@ -107,19 +75,16 @@ namespace UnityEngine
         public float floatParameter { get; set; }
         public int intParameter { get; set; }
         public string stringParameter { get; set; } = "";
-        public Object objectReferenceParameter { get; set; }
     }
 
     public class AnimationClip : Object
     {
         readonly List<AnimationEvent> clipEvents = new List<AnimationEvent>();
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; }
         public AnimationEvent[] events { get { return clipEvents.ToArray(); } set { clipEvents.Clear(); clipEvents.AddRange(value); } }
         public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); }
-        public void SampleAnimation(GameObject go, float time) { }
     }
 
     public class AnimationState
@@ -140,7 +105,6 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         AnimationClip mainClip;
         public AnimationClip clip { get { return mainClip; } set { mainClip = value; if (value != null) State(value.name).clip = value; } }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public bool isPlaying { get; private set; }
         public AnimationState this[string name] { get { return State(name); } }
@@ -151,16 +115,11 @@ namespace UnityEngine
         public bool Play(string animation, PlayMode mode) { return Play(animation); }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public AnimationState PlayQueued(string animation) { Play(animation); return State(animation); }
         public void Stop() { isPlaying = false; }
         public void Stop(string name) { isPlaying = false; }
         public void Rewind() { }
         public void Rewind(string name) { }
-        public void Sample() { }
-        public bool IsPlaying(string name) { return isPlaying; }
         public void AddClip(AnimationClip clip, string newName) { State(newName).clip = clip; }
-        public AnimationClip GetClip(string name) { return states.TryGetValue(name, out AnimationState s) ? s.clip : null; }
-        public int GetClipCount() { return states.Count; }
         public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
     }
 
@@ -176,14 +135,12 @@ namespace UnityEngine
             public MinMaxCurve startLifetime { get { return system.startLifetime; } set { system.startLifetime = value.constant; } }
             public MinMaxCurve startSpeed { get { return system.startSpeed; } set { system.startSpeed = value.constant; } }
             public MinMaxGradient startColor { get { return new MinMaxGradient(system.startColor); } set { system.startColor = value.color; } }
-            public float simulationSpeed { get; set; }
         }
         public struct EmissionModule
         {
             readonly ParticleSystem system;
             internal EmissionModule(ParticleSystem s) { system = s; }
             public bool enabled { get { return system.emissionEnabled; } set { system.emissionEnabled = value; } }
-            public MinMaxCurve rateOverTime { get { return system.rate; } set { system.rate = value.constant; } }
         }
         public struct MinMaxCurve
         {
@@ -208,11 +165,9 @@ namespace UnityEngine
         public Color startColor { get; set; } = Color.white;
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
-        public bool isStopped { get { return !isPlaying; } }
         public bool isPaused { get; private set; }
         public int particleCount { get; private set; }
         public MainModule main { get { return new MainModule(this); } }
-        public EmissionModule emission { get { return new EmissionModule(this); } }
         public void Play() { isPlaying = true; isPaused = false; }
         public void Play(bool withChildren) { Play(); }
         public void Stop() { isPlaying = false; }
@@ -220,10 +175,6 @@ namespace UnityEngine
         public void Pause() { isPaused = true; }
         public void Clear() { particleCount = 0; }
         public void Clear(bool withChildren) { Clear(); }
-        public void Emit(int count) { particleCount += count; }
         public void Simulate(float t) { }
-        public bool IsAlive() { return isPlaying; }
     }
-
-    public class ParticleSystemRenderer : Renderer { }
 }

@@ -33,19 +33,12 @@ namespace UnityEngine
             }
         }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
         // the player runs in play mode; only the host's editor update (Host.RunEditorUpdate) runs in the editor, out of play mode
         public static bool isEditor { get { return Host.editMode; } }
         public static bool isPlaying { get { return !Host.editMode; } }
-        public static bool isFocused { get { return true; } }
         public static string version { get; set; } = "1.0";
-        public static string productName { get { return "Sniper"; } }
-        public static string identifier { get { return "com.game.sniper"; } }
-        public static string unityVersion { get { return "2019.4"; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static SystemLanguage systemLanguage { get { return Host.systemLanguage; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
 
@@ -64,7 +57,6 @@ namespace UnityEngine
     {
         public static string deviceModel { get { return "Stand-in device"; } }
         public static string deviceName { get { return "Stand-in"; } }
-        public static string deviceUniqueIdentifier { get { return "0000"; } }
         public static DeviceType deviceType { get { return DeviceType.Handheld; } }
         public static string graphicsDeviceName { get { return "None"; } }
         public static string graphicsDeviceType { get { return "Null"; } }

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
-    public enum AudioVelocityUpdateMode { Auto, Fixed, Dynamic }
-
     public class AudioClip : Object
     {
         public float length { get; set; } = 1f;
@@ -32,16 +29,9 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
         public bool bypassEffects { get; set; }
-        public float spatialBlend { get; set; }
-        public float panStereo { get; set; }
-        public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
-        public float dopplerLevel { get; set; } = 1f;
         public int priority { get; set; } = 128;
-        public AudioRolloffMode rolloffMode { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         // the playing position runs in real time (times the pitch) from where it was set or played; a clip that
         // doesn't loop stops at its end, and the position goes back to its start, as in the engine
@@ -70,11 +60,8 @@ namespace UnityEngine
         public List<AudioClip> playedOneShots { get; } = new List<AudioClip>();
         public void Play() { Position = Position; playing = clip != null; }
         public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
-        public void PlayScheduled(double time) { Play(); }
         public void Stop() { playing = false; position = 0f; }
         public void Pause() { Position = Position; playing = false; }
-        public void UnPause() { Position = Position; playing = clip != null; }
         public void PlayOneShot(AudioClip clip) { playedOneShots.Add(clip); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { playedOneShots.Add(clip); }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
@@ -90,9 +77,6 @@ namespace UnityEngine.Audio
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return parameters.TryGetValue(name, out value); }
-        public bool ClearFloat(string name) { return parameters.Remove(name); }
-        public AudioMixerSnapshot FindSnapshot(string name) { return new AudioMixerSnapshot { name = name, audioMixer = this }; }
-        public AudioMixerGroup[] FindMatchingGroups(string subPath) { return new AudioMixerGroup[0]; }
         public AudioMixerSnapshot currentSnapshot { get; internal set; }
         public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach) { if (snapshots.Length > 0) currentSnapshot = snapshots[0]; }
     }

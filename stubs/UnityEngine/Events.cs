@@ -28,9 +28,6 @@ namespace UnityEngine.Events
 
         internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
-        public int GetPersistentEventCount() { return persistentCalls.Count; }
-        public Object GetPersistentTarget(int index) { return persistentCalls[index].target; }
-        public string GetPersistentMethodName(int index) { return persistentCalls[index].methodName; }
         public void SetPersistentListenerState(int index, UnityEventCallState state) { if (index < persistentCalls.Count) persistentCalls[index].state = state; }
         public abstract void RemoveAllListeners();
 

@@ -7,20 +7,16 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public class Gyroscope
     {
         public bool enabled { get; set; }
-        public Vector3 rotationRate { get; set; }
         public Vector3 rotationRateUnbiased { get; set; }
-        public Quaternion attitude { get; set; } = Quaternion.identity;
         public Vector3 gravity { get; set; } = new Vector3(0f, -1f, 0f);
     }
 
@@ -62,10 +58,6 @@ namespace UnityEngine
         public static int touchCount { get { return touchesValue.Length; } }
         public static Touch[] touches { get { return (Touch[])touchesValue.Clone(); } }
         public static Touch GetTouch(int index) { return touchesValue[index]; }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKey { get { return pressed.Count > 0; } }
-        public static bool anyKeyDown { get { foreach (int f in pressed.Values) if (f == Time.frameCount) return true; return false; } }
 
         public static bool GetKey(KeyCode key) { return pressed.ContainsKey(key); }
         public static bool GetKeyDown(KeyCode key) { return pressed.TryGetValue(key, out int f) && f == Time.frameCount; }
@@ -73,7 +65,5 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
     }
 }

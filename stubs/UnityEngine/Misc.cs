@@ -6,7 +6,6 @@ namespace UnityEngine
     public class WWWForm
     {
         readonly Dictionary<string, string> fields = new Dictionary<string, string>();
-        public void AddField(string fieldName, string value) { fields[fieldName] = value; }
         public byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
     }
 
@@ -21,7 +20,6 @@ namespace UnityEngine
         public string error { get { return "Cannot resolve destination host"; } }
         public int bytesDownloaded { get { return 0; } }
         public string text { get { return ""; } }
-        public byte[] bytes { get { return new byte[0]; } }
         public Texture2D texture { get { return new Texture2D(2, 2); } }
         public float progress { get { return 1f; } }
         public override bool keepWaiting { get { return false; } }
@@ -48,34 +46,17 @@ namespace UnityEngine
             color = new Color((v >> 24 & 0xFF) / 255f, (v >> 16 & 0xFF) / 255f, (v >> 8 & 0xFF) / 255f, (v & 0xFF) / 255f);
             return true;
         }
-        public static string ToHtmlStringRGB(Color c) { return ((int)(c.r * 255)).ToString("X2") + ((int)(c.g * 255)).ToString("X2") + ((int)(c.b * 255)).ToString("X2"); }
-        public static string ToHtmlStringRGBA(Color c) { return ToHtmlStringRGB(c) + ((int)(c.a * 255)).ToString("X2"); }
     }
 }
 
 namespace UnityEngine.Video
 {
     public class VideoClip : Object { public double length { get; set; } }
-    public class VideoPlayer : Behaviour
-    {
-        public VideoClip clip { get; set; }
-        public string url { get; set; }
-        public bool isPlaying { get; private set; }
-        public bool isLooping { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public double time { get; set; }
-        public RenderTexture targetTexture { get; set; }
-        public void Play() { isPlaying = true; }
-        public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; time = 0; }
-        public void Prepare() { }
-    }
 }
 
 namespace UnityEngine.Playables
 {
     public enum PlayState { Paused, Playing }
-    public enum DirectorWrapMode { Hold, Loop, None }
     public enum DirectorUpdateMode { DSPClock, GameTime, UnscaledGameTime, Manual }
     public class PlayableAsset : ScriptableObject { public double duration { get; set; } }
     // the timeline's time runs with the game's time while it plays
@@ -91,7 +72,6 @@ namespace UnityEngine.Playables
         }
         public double duration { get { return playableAsset != null ? playableAsset.duration : 0; } }
         public PlayState state { get; private set; }
-        public DirectorWrapMode extrapolationMode { get; set; }
         public bool playOnAwake { get; set; } = true;
         public DirectorUpdateMode timeUpdateMode { get; set; } = DirectorUpdateMode.GameTime;
         public void Play() { if (state != PlayState.Playing) { playedAt = UnityEngine.Time.time; state = PlayState.Playing; } }
@@ -99,7 +79,6 @@ namespace UnityEngine.Playables
         public void Pause() { startTime = time; state = PlayState.Paused; }
         public void Resume() { Play(); }
         public void Stop() { state = PlayState.Paused; startTime = 0; }
-        public void Evaluate() { }
     }
 }
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
     public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Default = 7 }
@@ -13,18 +12,14 @@ namespace UnityEngine
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum TextAlignment { Left, Center, Right }
     public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
     public enum CursorMode { Auto, ForceSoftware }
     public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
-    public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
 
     public class Texture : Object
     {
         public int width { get; set; } = 64;
         public int height { get; set; } = 64;
-        public FilterMode filterMode { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; }
     }
 
     public class Texture2D : Texture
@@ -34,25 +29,11 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { this.format = format; }
         internal Texture2D() : this(64, 64) { }
-        public static Texture2D whiteTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels(new Color[16].AsSpanFill(Color.white)); return t; } }
-        public static Texture2D blackTexture { get { return new Texture2D(4, 4); } }
-        public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-        public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
-        public byte[] EncodeToPNG() { return new byte[0]; }
-        public byte[] EncodeToJPG() { return new byte[0]; }
-        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-    }
-
-    internal static class ColorArrayExtensions
-    {
-        internal static Color[] AsSpanFill(this Color[] a, Color c) { for (int i = 0; i < a.Length; i++) a[i] = c; return a; }
     }
 
     public class RenderTexture : Texture
@@ -66,14 +47,12 @@ namespace UnityEngine
         public void Release() { }
         public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
         public static RenderTexture GetTemporary(int width, int height, int depth) { return new RenderTexture(width, height, depth); }
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; internal set; } = new Texture2D(64, 64);
         public Rect rect { get; internal set; } = new Rect(0, 0, 64, 64);
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; internal set; } = new Vector2(32, 32);
         public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
         public float pixelsPerUnit { get; internal set; } = 100f;
@@ -97,7 +76,6 @@ namespace UnityEngine
         public static void SetGlobalTexture(int id, Texture value) { globals[id.ToString()] = value; }
         public static void SetGlobalVector(string name, Vector4 value) { globals[name] = value; }
         public static void SetGlobalVector(int id, Vector4 value) { globals[id.ToString()] = value; }
-        public static float GetGlobalFloat(string name) { return globals.TryGetValue(name, out object v) && v is float f ? f : 0f; }
     }
 
     public class Material : Object
@@ -106,8 +84,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public int renderQueue { get; set; } = 2000;
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; name = source.name; foreach (KeyValuePair<string, object> kv in source.properties) properties[kv.Key] = kv.Value; renderQueue = source.renderQueue; }
@@ -128,12 +104,6 @@ namespace UnityEngine
         public Texture GetTexture(int id) { return GetTexture(Id(id)); }
         public void SetVector(string name, Vector4 value) { properties[name] = value; }
         public void SetVector(int id, Vector4 value) { properties[Id(id)] = value; }
-        public Vector4 GetVector(string name) { return properties.TryGetValue(name, out object v) && v is Vector4 x ? x : Vector4.zero; }
-        public bool HasProperty(string name) { return true; }
-        public void EnableKeyword(string keyword) { }
-        public void DisableKeyword(string keyword) { }
-        public void SetTextureOffset(string name, Vector2 value) { mainTextureOffset = value; }
-        public Vector2 GetTextureOffset(string name) { return mainTextureOffset; }
     }
 
     public class Mesh : Object
@@ -145,10 +115,7 @@ namespace UnityEngine
         public Color[] colors { get; set; } = new Color[0];
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public int[] triangles { get; set; } = new int[0];
-        public int vertexCount { get { return vertices.Length; } }
-        public int subMeshCount { get; set; } = 1;
         public Bounds bounds { get; set; }
-        public string meshName { get { return name; } }
         public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; tangents = new Vector4[0]; triangles = new int[0]; }
         public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
         public void RecalculateBounds()
@@ -158,10 +125,6 @@ namespace UnityEngine
             foreach (Vector3 v in vertices) b.Encapsulate(v);
             bounds = b;
         }
-        public void RecalculateTangents() { }
-        public void Optimize() { }
-        public int[] GetTriangles(int submesh) { return triangles; }
-        public void SetTriangles(int[] t, int submesh) { triangles = t; }
         public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true); }
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true); }
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
@@ -182,7 +145,6 @@ namespace UnityEngine
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
         public Matrix4x4 transform { get; set; }
     }
 
@@ -196,54 +158,31 @@ namespace UnityEngine
         public Material material { get { return mats.Length > 0 ? mats[0] : null; } set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
         public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
-        public Material[] sharedMaterials { get { return mats; } set { mats = value ?? new Material[0]; } }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
-        public bool receiveShadows { get; set; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int lightmapIndex { get; set; } = -1;
-        public void GetPropertyBlock(MaterialPropertyBlock block) { }
-        public void SetPropertyBlock(MaterialPropertyBlock block) { }
-    }
-
-    public class MaterialPropertyBlock
-    {
-        public void SetColor(string name, Color value) { }
-        public void SetFloat(string name, float value) { }
-        public void Clear() { }
     }
 
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
-        public void BakeMesh(Mesh mesh) { }
         readonly Dictionary<int, float> blendShapes = new Dictionary<int, float>();
         public void SetBlendShapeWeight(int index, float value) { blendShapes[index] = value; }
-        public float GetBlendShapeWeight(int index) { return blendShapes.TryGetValue(index, out float v) ? v : 0f; }
     }
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[0];
         public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
         public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public bool useWorldSpace { get; set; } = true;
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
         public Vector3 GetPosition(int index) { return points[index]; }
-        public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
         public void SetVertexCount(int count) { positionCount = count; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
     public class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
         public float startWidth { get; set; } = 1f;
         public void Clear() { }
     }
@@ -260,7 +199,6 @@ namespace UnityEngine
         public string text { get; set; } = "";
         public Color color { get; set; } = Color.white;
         public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1f;
         public Font font { get; set; }
         public TextAnchor anchor { get; set; }
         public TextAlignment alignment { get; set; }
@@ -282,7 +220,6 @@ namespace UnityEngine
         {
             get { List<Camera> list = new List<Camera>(); foreach (Object o in Host.FindObjects(typeof(Camera), false)) if (((Camera)o).enabled) list.Add((Camera)o); return list.ToArray(); }
         }
-        public static int allCamerasCount { get { return allCameras.Length; } }
         public static Camera current { get { return main; } }
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
@@ -290,7 +227,6 @@ namespace UnityEngine
         public float depth { get; set; }
         public float aspect { get; set; } = 16f / 9f;
         public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public int cullingMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; }
@@ -301,9 +237,7 @@ namespace UnityEngine
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
-        public DepthTextureMode depthTextureMode { get; set; }
         public void Render() { }
-        public void ResetAspect() { }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
@@ -322,28 +256,19 @@ namespace UnityEngine
             Ray r = ScreenPointToRay(position);
             return r.origin + r.direction * position.z;
         }
-        public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z)); }
-        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z); }
         public Ray ScreenPointToRay(Vector3 position)
         {
             float f = Screen.height * 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             Vector3 local = new Vector3(position.x - Screen.width * 0.5f, position.y - Screen.height * 0.5f, f);
             return new Ray(transform.position, transform.TransformDirection(local.normalized));
         }
-        public Ray ViewportPointToRay(Vector3 position) { return ScreenPointToRay(ViewportToScreenPoint(position)); }
     }
 
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
-
     public class GUILayer : Behaviour { }
-    public class FlareLayer : Behaviour { }
     public class Skybox : Behaviour { public Material material { get; set; } }
     public class LensFlare : Behaviour
     {
-        public float brightness { get; set; } = 1f;
         public Color color { get; set; } = Color.white;
-        public float fadeSpeed { get; set; } = 3f;
     }
 
     public class Light : Behaviour
@@ -352,9 +277,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
-        public float shadowStrength { get; set; } = 1f;
-        public LightShadows shadows { get; set; }
         public int cullingMask { get; set; } = -1;
     }
 
@@ -363,35 +285,7 @@ namespace UnityEngine
         public static Color fogColor { get; set; } = Color.gray;
         public static float fogStartDistance { get; set; }
         public static float fogEndDistance { get; set; } = 300f;
-        public static float fogDensity { get; set; } = 0.01f;
-        public static bool fog { get; set; }
         public static Material skybox { get; set; }
-        public static Color ambientLight { get; set; } = Color.gray;
-        public static float ambientIntensity { get; set; } = 1f;
-    }
-
-    public static class Graphics
-    {
-        public static void Blit(Texture source, RenderTexture dest) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-    }
-
-    public static class GL
-    {
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
-    }
-
-    public static class Gizmos
-    {
-        public static Color color { get; set; }
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawIcon(Vector3 center, string name) { }
     }
 
     public struct Resolution
@@ -407,19 +301,14 @@ namespace UnityEngine
         static int w = 1920, h = 1080;
         public static int width { get { return w; } }
         public static int height { get { return h; } }
-        public static float dpi { get { return 320f; } }
         public static bool fullScreen { get; set; } = true;
         public static FullScreenMode fullScreenMode { get; set; }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static Resolution currentResolution { get { return new Resolution { width = w, height = h, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
         public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; fullScreen = fullscreen; }
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
         public static void SetResolution(int width, int height, FullScreenMode mode) { w = width; h = height; fullScreenMode = mode; }
     }
-
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
     public static class SleepTimeout
     {
@@ -431,12 +320,6 @@ namespace UnityEngine
     {
         public static int vSyncCount { get; set; } = 1;
         public static int masterTextureLimit { get; set; }
-        public static int antiAliasing { get; set; }
-        public static AnisotropicFiltering anisotropicFiltering { get; set; }
-        public static int pixelLightCount { get; set; } = 4;
-        public static float shadowDistance { get; set; } = 50f;
-        public static float lodBias { get; set; } = 1f;
-        public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { level = index; }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
         static int level;
@@ -445,10 +328,8 @@ namespace UnityEngine
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
-    public enum CursorLockMode { None, Locked, Confined }
 }
 
 namespace UnityEngine.Rendering

@@ -34,13 +34,6 @@ namespace UnityEngine.SocialPlatforms
         void ReportScore(Action<bool> callback);
     }
 
-    public interface IAchievement
-    {
-        string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
-    }
-
     class LocalUser : ILocalUser
     {
         public string userName { get { return "Lerpz"; } }
@@ -56,7 +49,7 @@ namespace UnityEngine.SocialPlatforms
 
     namespace GameCenter
     {
-        public class GameCenterPlatform { public static void ShowDefaultAchievementCompletionBanner(bool value) { } }
+        public class GameCenterPlatform { }
     }
 }
 

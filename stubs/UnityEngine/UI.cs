@@ -6,40 +6,15 @@ using UnityEngine.Events;
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    [Flags] public enum AdditionalCanvasShaderChannels { None = 0, TexCoord1 = 1, TexCoord2 = 2, TexCoord3 = 4, Normal = 8, Tangent = 16 }
 
     public class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public float planeDistance { get; set; } = 100f;
-        public bool overrideSorting { get; set; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public float scaleFactor { get; set; } = 1f;
-        public bool pixelPerfect { get; set; }
-        public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
-        public Canvas rootCanvas { get { Canvas[] all = GetComponentsInParent<Canvas>(); return all.Length > 0 ? all[all.Length - 1] : this; } }
-        public static void ForceUpdateCanvases() { }
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
-    }
-
-    public class CanvasRenderer : Component
-    {
-        public float GetAlpha() { return alpha; }
-        public void SetAlpha(float a) { alpha = a; }
-        public Color GetColor() { return color; }
-        public void SetColor(Color c) { color = c; }
-        float alpha = 1f;
-        Color color = Color.white;
     }
 }
 
@@ -53,39 +28,24 @@ namespace UnityEngine.UI
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-        public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
-        public virtual void SetNativeSize() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = color; c.a = alpha; color = c; }
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { color = targetColor; }
     }
 
     public class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-        public enum OriginHorizontal { Left, Right }
-        public enum OriginVertical { Bottom, Top }
-        public enum Origin360 { Bottom, Right, Top, Left }
 
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return overrideValue ?? sprite; } set { overrideValue = value; } }
         Sprite overrideValue;
         public Type type { get; set; }
         public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
-        public int fillOrigin { get; set; }
-        public bool fillClockwise { get; set; } = true;
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
         float fill = 1f;
         public bool preserveAspect { get; set; }
-        public bool fillCenter { get; set; } = true;
         public override Texture mainTexture { get { return sprite != null ? sprite.texture : null; } }
     }
 
@@ -96,9 +56,6 @@ namespace UnityEngine.UI
         public override Texture mainTexture { get { return texture; } }
     }
 
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
-
     public class Text : MaskableGraphic
     {
         public string text { get { return value; } set { this.value = value ?? ""; } }
@@ -107,14 +64,10 @@ namespace UnityEngine.UI
         public int fontSize { get; set; } = 14;
         public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
-        public bool alignByGeometry { get; set; }
         public bool supportRichText { get; set; } = true;
         public bool resizeTextForBestFit { get; set; }
-        public int resizeTextMinSize { get; set; } = 10;
         public int resizeTextMaxSize { get; set; } = 40;
         public float lineSpacing { get; set; } = 1f;
-        public HorizontalWrapMode horizontalOverflow { get; set; }
-        public VerticalWrapMode verticalOverflow { get; set; }
         public float preferredWidth { get { return value.Length * fontSize * 0.5f; } }
         public float preferredHeight { get { return (value.Split('\n').Length) * fontSize * lineSpacing; } }
     }
@@ -130,9 +83,7 @@ namespace UnityEngine.UI
 
     public class Mask : MonoBehaviour
     {
-        public bool showMaskGraphic { get; set; } = true;
     }
-    public class RectMask2D : MonoBehaviour { }
 
     public struct ColorBlock
     {
@@ -154,7 +105,6 @@ namespace UnityEngine.UI
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
         public Image image { get { return targetGraphic as Image ?? GetComponent<Image>(); } set { targetGraphic = value; } }
         public Animator animator { get { return GetComponent<Animator>(); } }
-        public bool IsInteractable() { return interactable; }
         public virtual void Select() { if (EventSystems.EventSystem.current != null) EventSystems.EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 
@@ -170,12 +120,9 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public ToggleGroup group { get; set; }
-        public Graphic graphic { get; set; }
         bool on = true;
         public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
     }
-    public class ToggleGroup : MonoBehaviour { public bool allowSwitchOff { get; set; } }
 
     public class Slider : Selectable
     {
@@ -196,8 +143,6 @@ namespace UnityEngine.UI
                 current = v; onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue { get { return Mathf.InverseLerp(minValue, maxValue, value); } set { this.value = Mathf.Lerp(minValue, maxValue, value); } }
-        public RectTransform fillRect { get; set; }
         public RectTransform handleRect { get; set; }
     }
 
@@ -208,61 +153,30 @@ namespace UnityEngine.UI
         float current;
         public float value { get { return current; } set { float v = Mathf.Clamp01(value); if (v == current) return; current = v; onValueChanged.Invoke(v); } }
         public float size { get; set; } = 0.2f;
-        public int numberOfSteps { get; set; }
         public RectTransform handleRect { get; set; }
     }
 
     public class ScrollRect : MonoBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public MovementType movementType { get; set; } = MovementType.Elastic;
-        public bool inertia { get; set; } = true;
-        public float decelerationRate { get; set; } = 0.135f;
-        public float scrollSensitivity { get; set; } = 1f;
         public Vector2 velocity { get; set; }
-        public Scrollbar horizontalScrollbar { get; set; }
-        public Scrollbar verticalScrollbar { get; set; }
-        public Vector2 normalizedPosition { get; set; }
-        public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition = new Vector2(value, normalizedPosition.y); } }
-        public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition = new Vector2(normalizedPosition.x, value); } }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
     public class CanvasScaler : MonoBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
-        public ScaleMode uiScaleMode { get; set; }
-        public ScreenMatchMode screenMatchMode { get; set; }
         public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
-        public float matchWidthOrHeight { get; set; }
         public float scaleFactor { get; set; } = 1f;
     }
 
     public class GraphicRaycaster : MonoBehaviour { }
-    public class LayoutElement : MonoBehaviour
-    {
-        public float minWidth { get; set; } = -1f;
-        public float minHeight { get; set; } = -1f;
-        public float preferredWidth { get; set; } = -1f;
-        public float preferredHeight { get; set; } = -1f;
-        public bool ignoreLayout { get; set; }
-    }
     public class LayoutGroup : MonoBehaviour { }
     public class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing { get; set; } }
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize { get; set; } = new Vector2(100, 100); public Vector2 spacing { get; set; } }
     public class ContentSizeFitter : MonoBehaviour { }
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
-    }
 }

@@ -46,14 +46,7 @@ namespace UnityEngine
         public static Color white => new Color(1F, 1F, 1F, 1F);
         public static Color black => new Color(0F, 0F, 0F, 1F);
         public static Color yellow => new Color(1F, 235F / 255F, 4F / 255F, 1F);
-        public static Color cyan => new Color(0F, 1F, 1F, 1F);
-        public static Color magenta => new Color(1F, 0F, 1F, 1F);
         public static Color gray => new Color(.5F, .5F, .5F, 1F);
-        public static Color grey => new Color(.5F, .5F, .5F, 1F);
-        public static Color clear => new Color(0F, 0F, 0F, 0F);
-
-        public float grayscale => 0.299F * r + 0.587F * g + 0.114F * b;
-        public float maxColorComponent => Mathf.Max(Mathf.Max(r, g), b);
 
         public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 

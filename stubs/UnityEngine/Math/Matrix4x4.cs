@@ -58,17 +58,6 @@ namespace UnityEngine
             new Vector4(1F, 0F, 0F, 0F), new Vector4(0F, 1F, 0F, 0F), new Vector4(0F, 0F, 1F, 0F), new Vector4(0F, 0F, 0F, 1F));
 
         public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-        public Vector4 GetRow(int index) => new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w;
-        }
-
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w;
-        }
 
         public static Matrix4x4 Translate(Vector3 vector)
         {
@@ -107,27 +96,6 @@ namespace UnityEngine
             return m;
         }
 
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                Matrix4x4 t = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                    for (int c = 0; c < 4; c++)
-                        t[r, c] = this[c, r];
-                return t;
-            }
-        }
-
-        public float determinant
-        {
-            get
-            {
-                Cofactors(this, out double det);
-                return (float)det;
-            }
-        }
-
         // Full 4x4 inverse via cofactors; a singular matrix gives Matrix4x4.zero, like Unity.
         public Matrix4x4 inverse
         {
@@ -142,7 +110,6 @@ namespace UnityEngine
         }
 
         public static Matrix4x4 Inverse(Matrix4x4 m) => m.inverse;
-        public static Matrix4x4 Transpose(Matrix4x4 m) => m.transpose;
 
         static double[] Cofactors(Matrix4x4 mat, out double det)
         {

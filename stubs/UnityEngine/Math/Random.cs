@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         static System.Random s_Rng = new System.Random();
 
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
-
         // 0..1 inclusive at both ends, like Unity.
         public static float value => s_Rng.Next(0, (1 << 24) + 1) / (float)(1 << 24);
 

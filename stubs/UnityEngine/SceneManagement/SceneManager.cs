@@ -13,10 +13,7 @@ namespace UnityEngine.SceneManagement
         public string name { get { return data?.name; } }
         public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
         public string path { get { return data == null ? "" : "Assets/Scenes/" + data.name + ".unity"; } }
-        public bool isLoaded { get { return data != null && Host.loadedScenes.Contains(data); } }
-        public int rootCount { get { return data == null ? 0 : data.roots.Count; } }
         public int handle { get { return data == null ? 0 : data.GetHashCode(); } }
-        public bool IsValid() { return data != null; }
         public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.Where(g => !g.destroyed).ToArray(); }
         public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
@@ -27,10 +24,8 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static int sceneCount { get { return 1; } }
-        public static int sceneCountInBuildSettings { get { return Host.BuildScenes.Count; } }
         public static Scene GetActiveScene() { return new Scene(Host.activeScene); }
         public static Scene GetSceneAt(int index) { return new Scene(Host.activeScene); }
-        public static Scene GetSceneByName(string name) { return new Scene(Host.loadedScenes.FirstOrDefault(s => s.name == name)); }
         public static void LoadScene(string sceneName) { Host.LoadScene(sceneName); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Host.LoadScene(sceneName); }
         public static void LoadScene(int sceneBuildIndex) { Host.LoadScene(Host.BuildScenes[sceneBuildIndex]); }
