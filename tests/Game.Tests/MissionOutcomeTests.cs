@@ -168,14 +168,18 @@ public class MissionOutcomeTests : GameTest
         Assert.True(Game.GetGamePaused());
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal("GOIN", pausePanel.triggerLog.Last());
+        Assert.Equal(("Paused", "Paused"), (Snapshot("BGM_Mixer"), Snapshot("SFX_Mixer")));
 
         pausePanel.transform.Find("ConfigMainScreen/ButtonResume").GetComponent<Button>().onClick.Invoke();
         Host.RunSeconds(0.5f);
         Assert.False(Game.GetGamePaused());
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal("GOOUT", pausePanel.triggerLog.Last());
+        Assert.Equal(("Default", "Unpaused"), (Snapshot("BGM_Mixer"), Snapshot("SFX_Mixer")));
         AssertNoNewExceptions();
     }
+
+    static string Snapshot(string mixer) { return Resources.Load<UnityEngine.Audio.AudioMixer>("Sounds/" + mixer).currentSnapshot.name; }
 
     // a new player in the first mission, at the third of its four scene events, is shot down and doesn't continue
     static void LoseTheFirstMission()
@@ -200,9 +204,11 @@ public class MissionOutcomeTests : GameTest
         Image snapshot = gameOver.transform.Find("GameOver/Background").GetComponent<Image>();
         Assert.True(snapshot.enabled && snapshot.sprite != null && snapshot.color.a == 1f);
         Assert.Equal(2f / 3f, Find<PlayerProgressBarController>().GetComponentsInChildren<Image>(true).First(i => i.name == "progressFill").fillAmount, 3);
+        Assert.Equal("MasterOff", Snapshot("BGM_Mixer"));
 
         SessionEnded.Find("ButtonProceed").GetComponent<Button>().onClick.Invoke();
         WaitForScene("MissionSelect");
+        Assert.Equal("MasterOn", Snapshot("BGM_Mixer"));
         AssertNoNewExceptions();
     }
 
@@ -335,6 +341,10 @@ public class MissionOutcomeTests : GameTest
         Assert.Equal("BGM_Intro", MusicChannels.Single(c => c.isPlaying).clip.name);
         Host.RunSeconds(2f);
         Assert.Equal(("BGM_Loop", 0.5f), (MusicChannels.Single(c => c.isPlaying).clip.name, MusicChannels[1].volume));
+        LoadScene("Menu");
+        Assert.Equal("BGM_Menu", MusicChannels.Single(c => c.isPlaying).clip.name);
+        LoadScene("MenuLevel");
+        Assert.Equal("BGM_MenuLevel", MusicChannels.Single(c => c.isPlaying).clip.name);
         AssertNoNewExceptions();
     }
 

@@ -153,6 +153,14 @@ public class SocialTests : GameTest
 
         LoadScene("MissionSelect");
         Assert.Null(Find<RatePopUp>());
+
+        LoadScene("MenuLevel");
+        Click("Canvas/ButtonRate");
+        Find<MenuLevelRatePopUp>().OpenPopUp();
+        Click("RatePopUp/Content/ButtonRate");
+        Assert.Equal(Enumerable.Repeat("market://details?id=com.Belvivex.GrandShooter", 2), Host.OpenedUrls.Skip(1));
+        Click("RatePopUp/Content/ButtonClose");
+        Assert.Equal(new[] { "GOOUT", "RESET", "GOOUT" }, Find<MenuLevelRatePopUp>().GetComponent<Animator>().triggerLog.TakeLast(3));
         AssertNoNewExceptions();
     }
 }
