@@ -105,6 +105,18 @@ public class MissionSelectAndMenusTests : GameTest
         Click("Canvas/BottomBar/Select");
         Assert.Equal("C1_A1_M1_D2", PlayerLevelController.instance.GetCurrentScene());
         Assert.Equal(2, PlayerLevelController.instance.GetCurrentDifficult());
+
+        // every mission of the database has its title on its button (the overlay's cheat mode opens every act)
+        DevDebugger.instance.activated = true;
+        LoadScene("MissionSelect");
+        MissionsDatabase.ChaptersList chapters = MenuManager.instance.GetMissionsDatabase().chapters;
+        for (int c = 0; c < chapters.Length; c++)
+            for (int a = 0; a < chapters[c].acts.Length; a++)
+            {
+                Click(Photo(c + 1, a + 1).button);
+                for (int m = 0; m < chapters[c].acts[a].missions.Length; m++)
+                    Assert.DoesNotContain("translation", TextOf(MissionButton(m), "Mission").ToLower());
+            }
         AssertNoNewExceptions();
     }
 

@@ -172,8 +172,7 @@ public class StartUpTests : GameTest
             Assert.True(UserConfigController.instance.GetFirstTime());
             Assert.Equal(5, MenuManager.instance.GetCurrentLanguageIndex());
             Assert.Equal("ESPAÑOL", MenuManager.instance.GetLanguageName(5));
-            Mark("titleSettings");
-            Assert.Equal("titleSettings-spanish", TextController.instance.TranslateAndChangeCase("titleSettings"));
+            Assert.Equal("Ajustes", TextController.instance.TranslateAndChangeCase("titleSettings"));
 
             float version = UserConfigController.instance.GetLastGameVersion();
             PlayerPrefs.SetFloat("CFG_DeviceGameVersion", version - 0.5f);
@@ -219,9 +218,9 @@ public class StartUpTests : GameTest
     public void EachLanguageChosenInTheSettingsShowsItsOwnColumnAndIsKeptAfterARestart()
     {
         string[] names = { "ENGLISH", "PORTUGUÊS BR", "中文(简体)", "中文(繁體)", "ROMÂNESC", "ESPAÑOL", "العربية", "FRANÇAIS", "DEUTSCH" };
+        string[] settings = { "SETTINGS", "CONFIGURAÇÕES", "设置", "設定", "SETĂRI", "AJUSTES", "الإعدادات", "PARAMÈTRES", "EINSTELLUNGEN" };
+        string[] upgrades = { "UPGRADES", "MELHORIAS", "升级", "升級", "ÎMBUNĂTĂȚIRI", "MEJORAS", "الترقيات", "AMÉLIORATIONS", "VERBESSERUNGEN" };
         StartGame(2);
-        Mark("titleSettings");
-        Mark("titleUpgrades");
 
         for (int language = 1; language < 9; language++)
         {
@@ -233,34 +232,23 @@ public class StartUpTests : GameTest
             Assert.True(Host.RunUntil(() => GameObject.Find("Canvas") && Canvas() != oldCanvas && !FXLoadingAnimationController.instance.GetCalledLoadNextScene(), 120));
             Host.Run(10);
 
-            string column = cols[language].ToUpper();
             Press(Canvas(), "TopBar/Settings");
-            Assert.Equal("TITLESETTINGS-" + column, Canvas().Find("Settings/Title").GetComponent<Text>().text);
+            Assert.Equal(settings[language], Canvas().Find("Settings/Title").GetComponent<Text>().text);
             MenuManager.instance.OpenStoreWeapons();
             Host.Run(2);
             Text upgrade = Canvas().Find("Store/WeaponStats/Upgrade/UpgradeButton/Text").GetComponent<Text>();
-            Assert.Equal("TITLEUPGRADES-" + column, upgrade.text);
+            Assert.Equal(upgrades[language], upgrade.text);
             Assert.Equal(language == 6, LanguagesController.rightAlignment);
             Assert.Equal(language == 6 ? TextAnchor.UpperRight : TextAnchor.UpperLeft, upgrade.alignment);
         }
 
         Restart();
         Assert.Equal(8, PlayerPrefs.GetInt("CFG_Language"));
-        Mark("titlePlay");
         LoadScene("Intro");
         Find<AnimLogoGS>().ShowTouchToPlayText();
         Host.Run(45);
-        Assert.Equal("TITLEPLAY-GERMAN", GameObject.Find("Canvas").transform.Find("TouchToPlay").GetComponent<Text>().text);
+        Assert.Equal("SPIELEN", GameObject.Find("Canvas").transform.Find("TouchToPlay").GetComponent<Text>().text);
         AssertNoNewExceptions();
-    }
-
-    static readonly string[] cols = { "english", "portuguese", "chinesesimplified", "chinesetraditional", "romanian", "spanish", "arabic", "french", "german" };
-
-    // gives a row of the language sheet its own text in each column: "<tag>-<column>"
-    static void Mark(string tag)
-    {
-        GSLanguagesData row = LanguagesController.sheet.dataArray.First(r => r.Tags == tag);
-        JsonUtility.FromJsonOverwrite("{" + string.Join(",", cols.Select(c => "\"" + c + "\":\"" + tag + "-" + c + "\"")) + "}", row);
     }
 
     static Transform Canvas() { return GameObject.Find("Canvas").transform; }

@@ -394,6 +394,7 @@ public class StoreTests : GameTest
         MenuSpecialSalePopUp sale = Find<MenuSpecialSalePopUp>();
         Assert.True(sale.GetPopUpActive());
         Assert.Equal("15", sale.transform.Find("MainWindow/ButtonBuy/Quantity").GetComponent<Text>().text);
+        Assert.Equal("ADRENALINE", sale.transform.Find("MainWindow/ElementName").GetComponent<Text>().text);
         Click(sale, "MainWindow/ButtonBuy");
         Assert.Equal(85, InventoryController.instance.GetPremiumCurrencyAmount());
         Assert.Equal(3, Save.items[Adrenaline].quantity);

@@ -77,7 +77,7 @@ public class MenuSpecialSalePopUp : MonoBehaviour
         switch (elementType)
         {
             case CreateSpecialSale.ProductType.Item:
-                nameTemp = InventoryController.instance.items[elementIndex].name;
+                nameTemp = InventoryController.instance.items[elementIndex].tagName;
                 TextController.instance.TranslateAndWriteText(elementNameText, nameTemp, TextController.ChangeCase.Upper);
                 elementIcon.sprite = InventoryController.instance.items[elementIndex].icon;
                 priceFull = InventoryController.instance.items[elementIndex].pricePremium * elementQuantity;
