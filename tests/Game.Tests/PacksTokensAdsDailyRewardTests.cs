@@ -328,6 +328,15 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         Restart();
         Click(ChildButton(MasterController.instance.MenuDailyReward, "buttonWatchVideo"));
         Assert.Equal(8, Diamonds);
+
+        // in the old Menu the start-up queue goes on to the main screen once the reward is taken
+        SetDate("CFG_lastDailyRewardDate", TimeSpan.FromHours(25));
+        LoadScene("Menu");
+        Transform menu = Find<MenuUIController>().transform;
+        Assert.False(menu.Find("MainScreen").gameObject.activeSelf);
+        Click(ChildButton(MasterController.instance.MenuPopUpController.GetMenuDailyReward(), "buttonGetItNow"));
+        Assert.Equal(10, Diamonds);
+        Assert.True(menu.Find("MainScreen/StatsScreen").gameObject.activeInHierarchy && At("ModelChar").activeSelf);
         AssertNoNewExceptions();
     }
 }

@@ -187,12 +187,15 @@ public class SettingsTests : GameTest
     }
 
     [Fact]
-    public void DeletingTheDataFromTheOldMenuSettingsAlsoStartsOver()
+    public void TheOldMenuSettingsShowTheCreditsAndDeletingTheDataAlsoStartsOver()
     {
         StartGame(2);
         LoadScene("Menu");
         const string Settings = "MenuSettingsController/PanelSettings/";
         Click("MenuUI/BarPanel/ButtonSettings");
+        Click(Settings + "ConfigMainScreen/ButtonCredits");
+        Assert.True(At(Settings + "ConfigCreditsScreen").activeSelf);
+        Assert.Equal(Resources.Load<CreditsDatabase>("Databases/CreditsDatabase").credits, Text(Settings + "ConfigCreditsScreen/Text"));
         Click(Settings + "ConfigMainScreen/ButtonOptions");
         Click(Settings + "ConfigOptionsScreen/ButtonDeleteData");
         Assert.True(At(Settings + "ConfigDeleteDataScreen").activeSelf);

@@ -1,6 +1,7 @@
 using System.Linq;
 using DraveZo;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -122,6 +123,24 @@ public class StoreTests : GameTest
         Assert.True(Save.guns[Model8].bought);
         Assert.Equal(Model8, MenuManager.instance.GetMainWeaponIndex());
         Assert.Equal(500, Cash);
+
+        // the old Menu's store: the case closes back onto the hub, and a second purchase opens it again
+        GiveCash(50000);
+        LoadScene("Menu");
+        foreach (string weapon in new[] { "Tas Compact", "Sawed-Off Shotgun" })
+        {
+            Click("MenuUI/MainScreen/Tabs/TabWeapons");
+            Click(Object.FindObjectsOfType<MenuWeaponSelected>(true).First(w => w.GetComponentInChildren<Text>(true).text == weapon), "");
+            Click("MenuUI/MainScreen/StoreWeapons/Store/InfoWeapons/InfoPanel/ButtonsAction/ButtonsBuy/ButtonBuyNormal");
+            Host.Run(30);
+            Click("MenuUI/MainScreen/StoreWeapons/Store/InfoWeapons/ConfirmationPanel/ButtonConfirm");
+            Host.RunSeconds(2.5f); // the "bought" pop-up closes itself
+            gunCase = Find<MenuProductBoughtPanel>();
+            Assert.True(gunCase.GetPopUpActive() && !At("MenuUI/BarPanel").activeSelf);
+            Click(gunCase, "MyChild/ButtonClose");
+            Assert.True(!gunCase.GetPopUpActive() && At("MenuUI/BarPanel").activeSelf && At("MenuUI/MainScreen/StatsScreen").activeInHierarchy);
+        }
+        Assert.True(Save.guns[TasCompact].bought && Save.guns[SawedOff].bought);
         AssertNoNewExceptions();
     }
 
@@ -386,7 +405,7 @@ public class StoreTests : GameTest
         PlayerPrefs.SetInt("PLR_timesPlayedTemp", 5);
         foreach (string tutorial in new[] { "MainMenu", "BuySpecialWeapon", "BuyAdrenaline", "BigHead", "Congratulations" })
             PlayerPrefs.SetInt("TUT_presented" + tutorial, 1);
-        InventoryController.instance.GainCurrency(1, 100);
+        InventoryController.instance.GainCurrency(1, 5);
         LoadScene("Menu");
         Host.RunSeconds(1);
 
@@ -395,8 +414,21 @@ public class StoreTests : GameTest
         Assert.True(sale.GetPopUpActive());
         Assert.Equal("15", sale.transform.Find("MainWindow/ButtonBuy/Quantity").GetComponent<Text>().text);
         Assert.Equal("ADRENALINE", sale.transform.Find("MainWindow/ElementName").GetComponent<Text>().text);
+
+        // not enough diamonds: the sale's pack window; a paid pack shows "+N", then the bar's count, then the sale again
         Click(sale, "MainWindow/ButtonBuy");
-        Assert.Equal(85, InventoryController.instance.GetPremiumCurrencyAmount());
+        Assert.False(sale.GetPopUpActive());
+        StandInStore.PayNextPurchase();
+        Click(sale, "CurrencyStoreWindow/ScrollRect/Content/" + sale.transform.Find("CurrencyStoreWindow/ScrollRect/Content").GetChild(0).name);
+        int pack = StoreController.instance.GetCurrencyPremiumPackSize(0);
+        CurrencyPremiumPopUp toast = MasterController.instance.MenuPopUpController.GetCurrencyPremiumPopUp();
+        Assert.Equal("+" + pack, toast.transform.Find("Window/Amount").GetComponent<Text>().text);
+        toast.GetComponentInChildren<MenuCurrencyPremiumEvents>(true).UpdateCurrency();
+        Host.RunSeconds(3);
+        Assert.Equal((5 + pack).ToString("n0"), Text("MenuUI/BarPanel/PremiumCurrency/Quantity"));
+        Assert.True(sale.GetPopUpActive());
+        Click(sale, "MainWindow/ButtonBuy");
+        Assert.Equal(pack - 10, InventoryController.instance.GetPremiumCurrencyAmount());
         Assert.Equal(3, Save.items[Adrenaline].quantity);
 
         AssertNoNewExceptions();
@@ -404,7 +436,7 @@ public class StoreTests : GameTest
         LoadScene("Menu");
         Host.RunSeconds(1);
         Assert.False(Find<MenuSpecialSalePopUp>() && Find<MenuSpecialSalePopUp>().GetPopUpActive());
-        Assert.Equal(85, InventoryController.instance.GetPremiumCurrencyAmount());
+        Assert.Equal(pack - 10, InventoryController.instance.GetPremiumCurrencyAmount());
         AssertNoNewExceptions();
     }
 

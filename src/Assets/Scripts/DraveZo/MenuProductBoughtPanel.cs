@@ -404,6 +404,12 @@ public class MenuProductBoughtPanel : MonoBehaviour
 	public void ClosePanel()
 	{
         ResetStats();
+        if (!MenuManager.instance)
+        {
+            Destroy(productAnimatorTemp.gameObject);
+            MasterController.instance.MenuUIController.TabStatsAction(false);
+            return;
+        }
         MenuManager.instance.MissionSelectActive(true);
         Destroy(gameObject);
 	}

@@ -59,6 +59,7 @@ public class MenuDailyReward : MonoBehaviour
     public void ClosePopUp()
     {
         MyChild.SetActive(false);
+        MasterController.instance.ExecuteEvents();
     }
 
     public void SkipAction()
