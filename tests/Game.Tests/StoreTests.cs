@@ -419,7 +419,7 @@ public class StoreTests : GameTest
         Click(sale, "MainWindow/ButtonBuy");
         Assert.False(sale.GetPopUpActive());
         StandInStore.PayNextPurchase();
-        Click(sale, "CurrencyStoreWindow/ScrollRect/Content/" + sale.transform.Find("CurrencyStoreWindow/ScrollRect/Content").GetChild(0).name);
+        Click(sale.transform.Find("CurrencyStoreWindow/ScrollRect/Content").GetChild(0), "");
         int pack = StoreController.instance.GetCurrencyPremiumPackSize(0);
         CurrencyPremiumPopUp toast = MasterController.instance.MenuPopUpController.GetCurrencyPremiumPopUp();
         Assert.Equal("+" + pack, toast.transform.Find("Window/Amount").GetComponent<Text>().text);
