@@ -1108,6 +1108,7 @@ public class InventoryController : MonoBehaviour
 		_items[lastItemIndex].consumable 				= newItemTemp.consumable;
 		_items[lastItemIndex].uniqueInBackpack 			= newItemTemp.uniqueInBackpack;
 		_items[lastItemIndex].skipWeightLimit 			= newItemTemp.skipWeightLimit;
+		_items[lastItemIndex].maxOnInventory 			= newItemTemp.maxOnInventory;
 
 		_items[lastItemIndex].recoverAllLives 			= newItemTemp.recoverAllLives;            
 		_items[lastItemIndex].recoverLives 				= newItemTemp.recoverLives;

@@ -77,14 +77,19 @@ public class AutoplayCheatsEditorToolsTests : GameTest
         Click("ButtonAI");
         Assert.Equal(1, PlayerLevelController.artificialIntelligence);
         Assert.Equal("TinkyWinky", DevDebugger.instance.transform.Find("ButtonAI/Text").GetComponent<Text>().text);
-        Find<MissionSelectionScreenController>().ClickEvent_PlayButton("C1_A1_M1_D1");
         WaitForScene("C1_A1_M1_D1");
         Assert.True(Ai.GetIdleMode());
         Assert.True(Game.GetDeveloperInvincibility());
 
         CameraEvents.OpenTarges();
         CameraEvents.AllowShooting();
-        foreach (int sceneEvent in new[] { 0, 2, 3 })
+        // a hostage walks off while the camera follows it, an enemy still in view
+        CameraEvents.DoEvent(1);
+        CameraEvents.DoEvent(0);
+        Assert.True(Host.RunUntil(() => Game.GetActiveCharactersCount() == 2 && Game.GetCharacterThatWillShoot(), 90));
+        Game.GetCharacterThatWillShoot().GetComponent<HostageController>().DoneAnimation();
+        Assert.True(RunAsEngine(() => Game.GetActiveCharactersCount() == 0, 30));
+        foreach (int sceneEvent in new[] { 2, 3 })
         {
             CameraEvents.DoEvent(sceneEvent);
             Host.RunSeconds(0.5f);

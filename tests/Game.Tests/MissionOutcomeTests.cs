@@ -240,6 +240,7 @@ public class MissionOutcomeTests : GameTest
     public void MissionCompleteSavesTheResultGrantsTheRewardsAndProceedsToMissionSelect()
     {
         StartGame();
+        SavedDataController.instance.saveDataOnJson.playerProgress[0].value = SavedDataController.instance.saveDataOnJson.playerProgress[1].value = 80;
         Camera.OpenTarges();
         DisarmEnemiesOf(2);
         CompleteMission();
@@ -247,8 +248,8 @@ public class MissionOutcomeTests : GameTest
         ScoreBoardController board = Find<ScoreBoardController>();
         Assert.Equal(new[] { "2", (1320).ToString("n0"), "100", "40" }, new[] { "Text1", "Text7", "Cash", "XP" }.Select(n => TextOf(board, n)));
         LevelXpPopUp xpBar = Find<LevelXpPopUp>();
-        Assert.Equal(("40", "100"), (TextOf(xpBar, "currentXpText"), TextOf(xpBar, "maxXpText")));
-        Assert.Equal(0.4f, xpBar.GetComponentsInChildren<Image>(true).First(i => i.name == "levelBar").fillAmount, 3);
+        Assert.Equal(("2", "120", "250"), (TextOf(xpBar, "levelText"), TextOf(xpBar, "currentXpText"), TextOf(xpBar, "maxXpText")));
+        Assert.Equal(2, Inventory.GetPremiumCurrencyAmount());
 
         SessionEnded.Find("ButtonProceed").GetComponent<Button>().onClick.Invoke();
         WaitForScene("MissionSelect");
@@ -257,7 +258,13 @@ public class MissionOutcomeTests : GameTest
         Assert.Equal("MissionSelect", Host.ActiveSceneName);
         SaveDataMissionProgress saved = PlayerLevelController.instance.GetMissionsSave("C1_A1_M1_D1");
         Assert.Equal((1, 1320, 1), (saved.stars, saved.score, saved.timesPlayed));
-        Assert.Equal((100, 40), (Inventory.GetNormalCurrencyAmount(), Inventory.GetPlayerXP()));
+        Assert.Equal((100, 120), (Inventory.GetNormalCurrencyAmount(), Inventory.GetPlayerXP()));
+        // the level reached on the board is not presented and rewarded again by the old Menu
+        LoadScene("Menu");
+        Host.RunSeconds(2f);
+        Assert.False(Find<MenuXpPopUp>() && Find<MenuXpPopUp>().GetMyChildActive());
+        Assert.Equal(2, Inventory.GetPremiumCurrencyAmount());
+        AssertNoNewExceptions();
     }
 
     [Fact]

@@ -223,6 +223,9 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         Click("Canvas/Store/BuyButtons/Ad");
         Assert.Equal(1, Save.items[1].quantity);
         Assert.Equal(new[] { "1" }, YouGotQuantities());
+        Save.items[1].quantity = 10; // Adrenaline's limit
+        Click("Canvas/Store/BuyButtons/Ad");
+        Assert.Equal(10, Save.items[1].quantity);
         AssertNoNewExceptions();
     }
 

@@ -147,6 +147,7 @@ public class DevDebugger : MonoBehaviour
         }
         else
         {
+            PlayerLevelController.artificialIntelligence = nextAbility;
             MasterController.instance.SureShotIdleController.SetArtificialIntelligenceActive(true, nextAbility);
         }
     }

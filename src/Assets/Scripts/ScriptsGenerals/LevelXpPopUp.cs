@@ -91,6 +91,7 @@ namespace DraveZo{
         void RewardPlayer(bool isLevelUp)
         {
             MenuManager.instance.SetPlayerXP(targetXP);
+            PlayerLevelController.instance.UpdateCurrentPlayerXp();
             if (isLevelUp)
             {
                 rewardsCount = MenuManager.instance.GetCurrentLevelRewards().Count;
