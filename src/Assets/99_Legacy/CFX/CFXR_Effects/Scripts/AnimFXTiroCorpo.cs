@@ -69,6 +69,7 @@ public class AnimFXTiroCorpo : MonoBehaviour
     {
         Resetar();
         EfeitoLuz.SetActive(true);
+        Audio.SetActive(true);
 
         DraveZo.GlobalLightController.SetBlobLightPosition(new Vector4(efeitoLuzTransform.position.x, efeitoLuzTransform.position.y, efeitoLuzTransform.position.z, 10));
 
