@@ -82,6 +82,7 @@ public class GrandLeaderboard
                 MasterController.instance.LeaderboardController.FetchAvatar(userProfiles[i], rows[i]);
             }
             _loadedOthersInfo = true;
+            _loadedAllInfos = _loadedPlayerInfo;
         });
     }
 
@@ -90,9 +91,10 @@ public class GrandLeaderboard
         Social.LoadUsers(new[] { ((IUserProfile)Social.localUser).id }, (IUserProfile[] newUserProfiles) =>
         {
             playerUserProfile = newUserProfiles[0];
-            playerRow = new LeaderboardRow(playerUserProfile.id, playerUserProfile.userName, playerUserProfile.isFriend, playerUserProfile.image, data.Scores[0].rank, (int)data.Scores[0].value);
+            playerRow = new LeaderboardRow(playerUserProfile.id, playerUserProfile.userName, playerUserProfile.isFriend, playerUserProfile.image, data.Scores.Length > 0 ? data.Scores[0].rank : 0, data.Scores.Length > 0 ? (int)data.Scores[0].value : 0);
             MasterController.instance.LeaderboardController.FetchAvatar(playerUserProfile, playerRow);
             _loadedPlayerInfo = true;
+            _loadedAllInfos = _loadedOthersInfo;
         });
     }
 
