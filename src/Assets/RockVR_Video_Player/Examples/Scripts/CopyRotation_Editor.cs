@@ -41,35 +41,39 @@ public class CopyRotation_Editor : MonoBehaviour
             switch (reference)
             {
                 case Reference.Local:
+                    Vector3 localEuler = this.transform.localEulerAngles;
+                    Vector3 targetLocalEuler = targetTransform.localEulerAngles;
                     if (x)
                     {
-                        tempQuaternion.x = targetTransform.localRotation.x;
+                        localEuler.x = targetLocalEuler.x;
                     }
                     if (y)
                     {
-                        tempQuaternion.y = targetTransform.localRotation.y;
+                        localEuler.y = targetLocalEuler.y;
                     }
                     if (z)
                     {
-                        tempQuaternion.z = targetTransform.localRotation.z;
+                        localEuler.z = targetLocalEuler.z;
                     } 
-                    tempQuaternion.w = targetTransform.localRotation.w;
+                    tempQuaternion = Quaternion.Euler(localEuler);
                     this.transform.localRotation = tempQuaternion;
                     break;
                 case Reference.Global:
+                    Vector3 globalEuler = this.transform.eulerAngles;
+                    Vector3 targetGlobalEuler = targetTransform.eulerAngles;
                     if (x)
                     {
-                        tempQuaternion.x = targetTransform.rotation.x;
+                        globalEuler.x = targetGlobalEuler.x;
                     }
                     if (y)
                     {
-                        tempQuaternion.y = targetTransform.rotation.y;
+                        globalEuler.y = targetGlobalEuler.y;
                     }
                     if (z)
                     {
-                        tempQuaternion.z = targetTransform.rotation.z;
+                        globalEuler.z = targetGlobalEuler.z;
                     }
-                    tempQuaternion.w = targetTransform.rotation.w;
+                    tempQuaternion = Quaternion.Euler(globalEuler);
                     this.transform.rotation = tempQuaternion;
                     break;
             }
