@@ -220,7 +220,7 @@ public class AutoplayCheatsEditorToolsTests : GameTest
         for (int i = 0; i < v.Length; i++)
         {
             Assert.True(Mathf.Abs(v[i].x) <= 0.5001f && Mathf.Abs(v[i].y) <= 0.5001f && Mathf.Approximately(v[i].z, -0.01f));
-            Assert.True((decal.uv[i] - new Vector2(0.5f - v[i].x, 0.5f - v[i].y)).magnitude < 0.001f);
+            Assert.True((decal.uv[i] - new Vector2(0.5f + v[i].x, 0.5f + v[i].y)).magnitude < 0.001f);
         }
 
         // two curved points 8 m apart: the cable's context-menu item draws it in 8 segments, sagging most in the middle

@@ -45,8 +45,8 @@ namespace DraveZo
                 curtri.uv2 = baseMeshUVs[baseMeshTris[i + 2]];
 
                 CutCube(curtri, newtris, newverts, newnormals, newuvsProject, newuvsCut,
-                    Work_normalAlignedToProjectionAxis_2,
-                    Work_normalAlignedToProjectionAxis_4,
+                    baseTransform.localToWorldMatrix.transpose.MultiplyVector(transform.right),
+                    baseTransform.localToWorldMatrix.transpose.MultiplyVector(transform.up),
 
                     Work_normalAlignedToProjectionAxis_0,
                     Work_originPlaneOriginJointPoint_0_0,
@@ -68,6 +68,7 @@ namespace DraveZo
                 newverts[i] = newverts[i] + newnormals[i] * offset;
             }
 
+            targetMesh.Clear();
             targetMesh.vertices = newverts.ToArray();
             targetMesh.normals = newnormals.ToArray();
             targetMesh.uv = newuvsProject.ToArray();
@@ -148,19 +149,21 @@ namespace DraveZo
                                                             cutUVs.Add(newTris_5[n].uv1);
                                                             cutUVs.Add(newTris_5[n].uv2);
 
+                                                            Vector3 decalCenter = (pointFront + pointBack) * 0.5f;
+
                                                             Vector2 uv0 = new Vector2(
-                                                                0.5f + Vector3.Dot(newTris_5[n].vert0 - transform.position, decalRight) / transform.localScale.x,
-                                                                0.5f + Vector3.Dot(newTris_5[n].vert0 - transform.position, decalUp) / transform.localScale.y
+                                                                0.5f + Vector3.Dot(newTris_5[n].vert0 - decalCenter, decalRight) / transform.localScale.x,
+                                                                0.5f + Vector3.Dot(newTris_5[n].vert0 - decalCenter, decalUp) / transform.localScale.y
                                                                 );
 
                                                             Vector2 uv1 = new Vector2(
-                                                                0.5f + Vector3.Dot(newTris_5[n].vert1 - transform.position, decalRight) / transform.localScale.x,
-                                                                0.5f + Vector3.Dot(newTris_5[n].vert1 - transform.position, decalUp) / transform.localScale.y
+                                                                0.5f + Vector3.Dot(newTris_5[n].vert1 - decalCenter, decalRight) / transform.localScale.x,
+                                                                0.5f + Vector3.Dot(newTris_5[n].vert1 - decalCenter, decalUp) / transform.localScale.y
                                                                 );
 
                                                             Vector2 uv2 = new Vector2(
-                                                                0.5f + Vector3.Dot(newTris_5[n].vert2 - transform.position, decalRight) / transform.localScale.x,
-                                                                0.5f + Vector3.Dot(newTris_5[n].vert2 - transform.position, decalUp) / transform.localScale.y
+                                                                0.5f + Vector3.Dot(newTris_5[n].vert2 - decalCenter, decalRight) / transform.localScale.x,
+                                                                0.5f + Vector3.Dot(newTris_5[n].vert2 - decalCenter, decalUp) / transform.localScale.y
                                                                 );
 
                                                             projectUVs.Add(uv0);

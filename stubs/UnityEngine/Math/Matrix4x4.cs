@@ -111,6 +111,17 @@ namespace UnityEngine
 
         public static Matrix4x4 Inverse(Matrix4x4 m) => m.inverse;
 
+        public Matrix4x4 transpose
+        {
+            get
+            {
+                Matrix4x4 result = new Matrix4x4();
+                for (int r = 0; r < 4; r++)
+                    for (int c = 0; c < 4; c++) result[r, c] = this[c, r];
+                return result;
+            }
+        }
+
         static double[] Cofactors(Matrix4x4 mat, out double det)
         {
             double[] m = new double[16];
