@@ -172,7 +172,7 @@ public class MenuProductBoughtPanel : MonoBehaviour
 
     private void Update()
     {
-        if(useNewGunCases)
+        if(useNewGunCases && MyChild.activeSelf)
         {
             if (Input.touchCount > 0)
             {
@@ -406,6 +406,8 @@ public class MenuProductBoughtPanel : MonoBehaviour
         ResetStats();
         if (!MenuManager.instance)
         {
+            padlockLeftVFXTransform.parent = MyChild.transform;
+            padlockRightVFXTransform.parent = MyChild.transform;
             Destroy(productAnimatorTemp.gameObject);
             MasterController.instance.MenuUIController.TabStatsAction(false);
             return;
