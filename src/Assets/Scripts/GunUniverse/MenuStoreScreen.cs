@@ -699,22 +699,26 @@ public class MenuStoreScreen : MonoBehaviour {
 
 	IEnumerator SwitchPanelAnimation()
 		{
+		Image fromPanel = activePanel;
+		Image toPanel = nextPanel;
+		float fillSpeed = panelMaskFillSpeed;
+
 		//DECREASE
-		while (activePanel.fillAmount > 0)
+		while (fromPanel.fillAmount > 0)
 			{
-			activePanel.fillAmount -= panelMaskFillSpeed;
+			fromPanel.fillAmount -= fillSpeed;
 			yield return null;
 			}
 		yield return null;
 
 		//SWITCH
-		activePanel.gameObject.SetActive(false);
-		nextPanel.gameObject.SetActive(true);
+		fromPanel.gameObject.SetActive(false);
+		toPanel.gameObject.SetActive(true);
 
 		//INCREASE
-		while (nextPanel.fillAmount < 1)
+		while (toPanel.fillAmount < 1)
 			{
-			nextPanel.fillAmount += panelMaskFillSpeed;
+			toPanel.fillAmount += fillSpeed;
 			yield return null;
 			}
 		}
