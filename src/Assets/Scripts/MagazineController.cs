@@ -792,7 +792,7 @@ public class MagazineController : MonoBehaviour
         }
         else
         {
-            activeBulletIndex -= 1;
+            activeBulletIndex = (activeBulletIndex - 1 + clipSize) % clipSize;
             BulletsResetProcedure(activeBulletIndex);
         }
 
@@ -1105,7 +1105,7 @@ public class MagazineController : MonoBehaviour
                 for (j = 0; j < ammoLoadedTemp; j++)
                 {
                     BulletsResetProcedure(j);
-                    activeBulletIndex = j;
+                    activeBulletIndex = 0;
                 }
                 break;
             case SpendOrder.LastToFirst:
@@ -1354,7 +1354,7 @@ public class MagazineController : MonoBehaviour
                 for (i = 0; i < newAmmo; i++)
                 {
                     BulletsResetProcedure(i);
-                    activeBulletIndex = i;
+                    activeBulletIndex = 0;
                 }
                 break;
             case SpendOrder.LastToFirst:
