@@ -80,7 +80,7 @@ public class MissionPlayTests : GameTest
         Assert.Equal(3, Game.GetReloadImmediates());
         Assert.Equal(3, Find<UIController>().transform.Find("HUD/HudShields").GetComponentsInChildren<HudLivesShieldsChild>().Length);
         Assert.Equal(0, MasterController.instance.ShotController.GetActiveWeaponIndex());
-        Assert.Equal(6, MainMagazine.ammoLoaded);
+        Assert.Equal((6, 6), (MainMagazine.ammoLoaded, Game.GetCurrentWeaponAmmo()));
         Assert.Equal(MasterController.instance.EnemyPooler.pooledAmount, Find<EnemyPooler>().GetComponentsInChildren<HumanController>(true).Length);
         Assert.Equal(MasterController.instance.HostagePooler.pooledAmount, Find<HostagePooler>().GetComponentsInChildren<HumanController>(true).Length);
         Assert.Equal(Game.MAXACTIVECHARACTERS, Find<UIController>().transform.Find("Crosshairs").childCount);

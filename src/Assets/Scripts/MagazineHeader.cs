@@ -152,11 +152,12 @@ public class MagazineHeader : MonoBehaviour
                 break;
 
             case MagazineType.Special:
-                maxWeaponAmmo -= bulletsSpent;
-                bulletsRemaining = clipSize;
+                int refill = Mathf.Min(bulletsSpent, Mathf.Max(maxWeaponAmmo, 0));
+                maxWeaponAmmo -= refill;
+                bulletsRemaining += refill;
                 bulletsSpent = 0;
 
-                MasterController.instance.GameController.SetCurrentAmmo(clipSize);
+                MasterController.instance.GameController.SetCurrentAmmo(bulletsRemaining);
                 MasterController.instance.UIController.SetMaxWeaponAmmoText(maxWeaponAmmo.ToString());
                 break;
         }
@@ -201,7 +202,7 @@ public class MagazineHeader : MonoBehaviour
 
     public bool GetWeaponIsReady()
     {
-        return magazineChildScript.GetWeaponIsReady();
+        return magazineChildScript == null || magazineChildScript.GetWeaponIsReady();
     }
 
     void SetMagazineHeaderActive()
@@ -249,15 +250,19 @@ public class MagazineHeader : MonoBehaviour
         }
 
         if (usingSpecialWeapon)
-            MasterController.instance.GameController.SetCurrentAmmo(clipSize);
-        else
+        {
+            if (magazineType == MagazineType.Special)
+                MasterController.instance.GameController.SetCurrentAmmo(clipSize);
+        }
+        else if (magazineType == MagazineType.Main)
             MasterController.instance.GameController.SetCurrentAmmo(clipSize);
             
     }
 
     public void OverrideActiveBullets(int newAmmo)
     {
-        magazineChildScript.OverrideActiveBullets(newAmmo);
+        if (magazineChildScript)
+            magazineChildScript.OverrideActiveBullets(newAmmo);
     }
 
     public void RefreshMagazineAnimatorSpeed() 
