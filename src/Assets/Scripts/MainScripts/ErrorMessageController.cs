@@ -37,7 +37,8 @@ public class ErrorMessageController : MonoBehaviour {
 		if (instance == null){
 			instance = this;
 		}else{
-			Destroy(this);
+			Destroy(gameObject);
+			return;
 		}
 		DontDestroyOnLoad(gameObject);
 		myGameObject = gameObject;
