@@ -23,10 +23,15 @@ public class MenuRewardEquippablePopUp : MonoBehaviour
         sepListCount = sepList.Count;
 
         contentSizeDelta.y = 0;
+        for (i = 0; i < equippableUIList.Count; i++)
+            Destroy(equippableUIList[i].gameObject);
+        equippableUIList.Clear();
         for (i = 0; i < sepListCount; i++)
         {
             equippableUIObjTemp = Instantiate(equippableUIObj, contentRT);
             equippableUITemp = equippableUIObjTemp.GetComponent<EquippableUI>();
+            equippableUIObjTemp.SetActive(true);
+            equippableUIList.Add(equippableUITemp);
 
             positionTemp.x = 0;
             positionTemp.y = (-equippableUITemp.equippableRT.rect.height - border) * i - border;
