@@ -76,7 +76,7 @@ public class PushNotificator : MonoBehaviour {
 
     void OnApplicationPause (bool paused) {
         if (paused == true) {
-            ScheduleNotificationForTokenRecovery();
+            ResetNotificationForTokenRecovery();
         } else {
             ClearPreviousNotificationForTokenRecovery();
         }
