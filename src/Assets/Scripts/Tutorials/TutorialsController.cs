@@ -81,7 +81,8 @@ public class TutorialsController : MonoBehaviour
         }
         else
         {
-            Destroy(this);
+            Destroy(gameObject);
+            return;
         }
 
         CheckTutorialPresent();
@@ -598,7 +599,8 @@ public class TutorialsController : MonoBehaviour
 
                 if (changeMaterialTemp && !targetMaterialSet)
                 {
-                    if (targetTemp.GetComponentsInChildren<MeshRenderer>()[i] != null)
+                    if (targetTemp.GetComponentsInChildren<MeshRenderer>().Length > 0 &&
+                        targetTemp.GetComponentsInChildren<MeshRenderer>()[i] != null)
                     {
                         targetTemp.GetComponentsInChildren<MeshRenderer>()[i].sharedMaterial = targetMaterial;
                         targetMaterialSet = true;
@@ -611,6 +613,8 @@ public class TutorialsController : MonoBehaviour
         {
             allCamerasBKP[i].enabled = true;
         }
+
+        allCamerasBKPLength = 0;
 
         backgroundImage.enabled = false;
         backgroundImageColored.enabled = false;
