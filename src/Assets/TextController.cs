@@ -231,6 +231,7 @@ public class TextController : MonoBehaviour
             {
                 yield return new WaitForSeconds(typeDelay);
             }
+            if (textComponent.text != newString.Substring(0, i + 1)) yield break;
 
         }
     }
@@ -302,6 +303,7 @@ public class TextController : MonoBehaviour
             {
                 yield return new WaitForSeconds(typeDelay);
             }
+            if (textComponent.text != newString.Substring(0, i + 1)) yield break;
         }
     }
     public string TranslateAndChangeCase(string tagNameOrIndex)
