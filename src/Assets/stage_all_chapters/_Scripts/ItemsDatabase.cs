@@ -70,7 +70,7 @@ public class ItemsDatabase : ScriptableObject
         {
             itemsListTemp.Clear();
 
-            for (int i = 0; i < itemsCount; i++)
+            for (int i = 0; i < items.Count; i++)
             {
                 itemsListTemp.Add(items[i]);
             }
@@ -84,11 +84,11 @@ public class ItemsDatabase : ScriptableObject
 
     public void MoveDownItem(int index)
     {
-        if (index < itemsCount - 1)
+        if (index < items.Count - 1)
         {
             itemsListTemp.Clear();
 
-            for (int i = 0; i < itemsCount; i++)
+            for (int i = 0; i < items.Count; i++)
             {
                 itemsListTemp.Add(items[i]);
             }
@@ -102,7 +102,7 @@ public class ItemsDatabase : ScriptableObject
 
     public void ResetIndexes()
     {
-        for (int i = 0; i < itemsCount; i++)
+        for (int i = 0; i < items.Count; i++)
         {
             items[i].index = i;
         }
@@ -124,7 +124,7 @@ public class ItemsDatabase : ScriptableObject
 
     public int FindItemIndexByKey(string itemKey)
     {
-        for (int i = 0; i < itemsCount; i++)
+        for (int i = 0; i < items.Count; i++)
         {
             if (items[i].key == itemKey) return i;
         }
@@ -139,7 +139,7 @@ public class ItemsDatabase : ScriptableObject
 
     public string GetItemName(string newItemKey)
     {
-        for (int i = 0; i < itemsCount; i++)
+        for (int i = 0; i < items.Count; i++)
         {
             if (items[i].key == newItemKey) return items[i].name;
         }
