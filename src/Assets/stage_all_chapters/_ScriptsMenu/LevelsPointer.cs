@@ -254,7 +254,7 @@ public class LevelsPointer : MonoBehaviour
             playerLevelMeetsRequirement = true;
         }
 
-        if (GetCheckPlayedMission() == 1)// act1 ,mission 1,dif 1
+        if (GetCheckPlayedMission() >= 1)// act1 ,mission 1,dif 1
         {
             playerStageProgressMeetsRequirement = true;
             playerLevelMeetsRequirement = true;
