@@ -161,6 +161,15 @@ public class MissionPlayTests : GameTest
         Touch();
         Assert.Equal(5, MainMagazine.ammoLoaded);
         Assert.Equal(1, Game.GetShots());
+        // without a touch screen a mouse click shoots, and so does the next one once the button was let go
+        for (int ammo = 4; ammo >= 3; ammo--)
+        {
+            Host.SetMouseButton(0, true);
+            Host.Run(1);
+            Host.SetMouseButton(0, false);
+            Host.RunSeconds(1);
+            Assert.Equal(ammo, MainMagazine.ammoLoaded);
+        }
 
         CameraEvents.DoEvent(2);
         Host.RunSeconds(1);

@@ -47,6 +47,10 @@ public class InputController : MonoBehaviour
                     {
                         MasterController.instance.ShotController.Input_StartShooting();
                     }
+                    else if (Input.GetMouseButtonUp(0))
+                    {
+                        MasterController.instance.ShotController.Input_StopShooting();
+                    }
 
                     if (Input.GetMouseButtonDown(1))
                     {
