@@ -78,11 +78,11 @@ public class ItemDropController : MonoBehaviour
             if (!itensToDrop[i].dropped) cumulativePercentage += itensToDrop[i].myPercentageChance;
         }
 
-        if (cumulativePercentage != 100f)
+        if (cumulativePercentage != 100f && cumulativePercentage > 0f)
         {
             for (i = 0; i < itensToDropLenght; i++)
             {
-                if (!itensToDrop[i].dropped) itensToDrop[i].myPercentageChance = (itensToDrop[i].myPercentageChance / cumulativePercentage) * 100f;
+                itensToDrop[i].myPercentageChance = (itensToDrop[i].myPercentageChance / cumulativePercentage) * 100f;
             }
         }
 
