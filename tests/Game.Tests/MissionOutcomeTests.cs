@@ -13,7 +13,7 @@ using Xunit;
 public class MissionOutcomeTests : GameTest
 {
     const string KevlarVest = "kV3vR8sT2mQa", FastLoader = "fL8dR2wQ5zXc", XpPack = "xP7pK4cZ6vLr", CashPack = "cS8hP3kY1wEj",
-        ExtraLife = "lF4eX9tR1yUb", Adrenaline = "eawEeVATxPA8", BoxOfAmmo = "bA5xO7mM3oNq";
+        ExtraLife = "lF4eX9tR1yUb", Adrenaline = "eawEeVATxPA8", BoxOfAmmo = "bA5xO7mM3oNq", GuirlProtein = "fOOYH59zA0bI";
 
     static GameController Game { get { return MasterController.instance.GameController; } }
     static TimeControllerHeaders Camera { get { return MasterController.instance.TimeControllerHeaders; } }
@@ -70,9 +70,11 @@ public class MissionOutcomeTests : GameTest
     [Fact]
     public void EquippedItemsActAtTheirEventsAndTheVestBecomesItsDamagedCopy()
     {
-        PlayMission("C1_A1_M2_D1", KevlarVest, FastLoader, XpPack);
+        PlayMission("C1_A1_M2_D1", KevlarVest, FastLoader, CashPack, GuirlProtein, XpPack);
         Assert.Equal(3, Game.GetShields());
         Assert.Equal(3, Game.GetReloadImmediates());
+        // both items of the start are spent, the one after the first spent included
+        Assert.Equal((0, 0), (SavedQuantity(CashPack), SavedQuantity(GuirlProtein)));
 
         EnemyShoots(1);
         Assert.Equal(2, Game.GetShields());

@@ -79,7 +79,8 @@ public class AvailableItems : MonoBehaviour
                             itemsCount = InventoryController.instance.ItemsDatabase.items.Count;
                             for (i = 0; i < itemsCount; i++)
                             {
-                                if (InventoryController.instance.ItemsDatabase.items[i].damagedItem && InventoryController.instance.ItemsDatabase.items[i].shieldQuantity == newItem.shieldQuantity - 1)
+                                if (InventoryController.instance.ItemsDatabase.items[i].damagedItem && InventoryController.instance.ItemsDatabase.items[i].shieldQuantity == newItem.shieldQuantity - 1
+                                    && InventoryController.instance.ItemsDatabase.items[i].damagedItemOfKey == (newItem.damagedItem ? newItem.damagedItemOfKey : newItem.key))
                                 {
                                     InventoryController.instance.GainItemQuantityOnInventory(InventoryController.instance.ItemsDatabase.items[i]);
                                     InventoryController.instance.AddEquippedItem(InventoryController.instance.ItemsDatabase.items[i].key);
@@ -93,7 +94,8 @@ public class AvailableItems : MonoBehaviour
                             itemsCount = InventoryController.instance.ItemsDatabase.items.Count;
                             for (i = 0; i < itemsCount; i++)
                             {
-                                if (InventoryController.instance.ItemsDatabase.items[i].damagedItem && InventoryController.instance.ItemsDatabase.items[i].reloadImmediateQuantity == newItem.reloadImmediateQuantity - 1)
+                                if (InventoryController.instance.ItemsDatabase.items[i].damagedItem && InventoryController.instance.ItemsDatabase.items[i].reloadImmediateQuantity == newItem.reloadImmediateQuantity - 1
+                                    && InventoryController.instance.ItemsDatabase.items[i].damagedItemOfKey == (newItem.damagedItem ? newItem.damagedItemOfKey : newItem.key))
                                 {
                                     InventoryController.instance.GainItemQuantityOnInventory(InventoryController.instance.ItemsDatabase.items[i]);
                                     InventoryController.instance.AddEquippedItem(InventoryController.instance.ItemsDatabase.items[i].key);
@@ -274,7 +276,9 @@ public class AvailableItems : MonoBehaviour
                         }
                         else
                         {
+                            bool removedTemp = !ItemEquipped(i).consumable || InventoryController.instance.GetItemQuantityOnInventory(ItemEquipped(i)) > 0;
                             SpendItem(ItemEquipped(i), i);
+                            if (removedTemp) i--;
                         }
 
                         blockDefautBehaviour = true;
@@ -322,7 +326,7 @@ public class AvailableItems : MonoBehaviour
                     if (ItemEquipped(i).extraLives > 0)
                     {
                         _extraLivesQuantity += ItemEquipped(i).extraLives;
-                        MasterController.instance.GameController.GainExtraLife(_extraLivesQuantity);
+                        MasterController.instance.GameController.GainExtraLife(ItemEquipped(i).extraLives);
                         itemWasUsed = true;
                     }
 
