@@ -71,7 +71,7 @@ public class MenuAdjustScroll : MonoBehaviour
                 elements.Add(new RectTransform());
                 MenuWeaponSelectedTemp = Instantiate(MenuWeaponSelectedPrefab, transform);
                 MenuWeaponSelectedTemp.GetComponent<MenuWeaponSelected>().SetButton(i, MenuWeaponSelected.ButtonType.ItemButton);
-                elements[i-1] = MenuWeaponSelectedTemp.GetComponent<RectTransform>();
+                elements[elements.Count - 1] = MenuWeaponSelectedTemp.GetComponent<RectTransform>();
 
                 if (i == 1)
                     elements[0].gameObject.AddComponent<MenuItemActionTutorial>();
@@ -104,7 +104,8 @@ public class MenuAdjustScroll : MonoBehaviour
         if (elementsSortedCount > 0)
             elementsSorted.Sort((a, b) => a.GetComponent<MenuWeaponSelected>().GetPriceInPremiumCurrency().CompareTo(b.GetComponent<MenuWeaponSelected>().GetPriceInPremiumCurrency()));
 
-        elementWidth = elementsSorted[0].rect.width;
+        if (elementsSortedCount > 0)
+            elementWidth = elementsSorted[0].rect.width;
         for (i = 0; i < elementsSortedCount; i++)
         {
             elementsTotalWidth += elementsSorted[i].rect.width;
