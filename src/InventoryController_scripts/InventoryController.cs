@@ -936,7 +936,7 @@ public class InventoryController : MonoBehaviour
 
 		while (true)
 		{
-			invokeTime = (int)(timeToRecoverOneToken - timeDifference.Seconds);
+			invokeTime = (int)(timeToRecoverOneToken - timeDifference.TotalSeconds);
 			yield return new WaitForSeconds(invokeTime);
 
 			CheckTokenRecover();

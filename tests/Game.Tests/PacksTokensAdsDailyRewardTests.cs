@@ -123,6 +123,14 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         Host.RunSeconds(1.5f);
         Assert.Equal(5, Tokens);
         Assert.Equal("00:00", Text(popUp, "timeNumber"));
+
+        // the Menu's own check wakes when the token's 20 minutes from the saved date are up, the clock having moved on
+        SetCurrency(CurrenciesDatabase.CurrencyType.Token, 4);
+        SetDate("CFG_lastTokenRecoverDate", TimeSpan.FromMinutes(19.5));
+        LoadScene("Menu");
+        SetDate("CFG_lastTokenRecoverDate", TimeSpan.FromMinutes(20.5));
+        Host.RunSeconds(40);
+        Assert.Equal(5, Tokens);
         AssertNoNewExceptions();
     }
 
