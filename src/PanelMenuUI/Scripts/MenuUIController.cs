@@ -892,7 +892,7 @@ public class MenuUIController : MonoBehaviour {
 
 	public void SetScrollRectComponentsHorizontalSliderSize(int index, int elements){
 
-		scrollRectComponentsSize = ((rectTransformWidth + marginBetweenElements) * (elements)) + (2 * marginLeftAndRight) ;
+		scrollRectComponentsSize = ((equipmentPopUpElementWidth + marginBetweenElements) * (elements)) + (2 * marginLeftAndRight) ;
 		ScrollRectComponents[index].GetComponent<RectTransform> ().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, scrollRectComponentsSize );
 
 	}
