@@ -1861,7 +1861,8 @@ namespace DraveZo
             }
             else
             {
-                v3Temp.y = -missionButtonControllerPool[currentMissionStageTemp].GetRectTransform().anchoredPosition.y - (missionButtonControllerPool[currentMissionStageTemp].GetRectTransform().sizeDelta.y / 2.0f);
+                int scrollMissionIndexTemp = Mathf.Min(currentMissionStageTemp, mission - 1);
+                v3Temp.y = -missionButtonControllerPool[scrollMissionIndexTemp].GetRectTransform().anchoredPosition.y - (missionButtonControllerPool[scrollMissionIndexTemp].GetRectTransform().sizeDelta.y / 2.0f);
                 if (v3Temp.y < 0.0f)
                 {
                     v3Temp.y = 0.0f;
