@@ -160,6 +160,9 @@ public class EquipmentContainer : MonoBehaviour
 
                     clipSizeFillPercentage = (float)clipSizeTemp / maxClipSize;
                     clipSizeFill.fillAmount = clipSizeFillPercentage;
+
+                    reloadFillPercentage = 1 - (float)reloadTemp / minReload;
+                    reloadFill.fillAmount = reloadFillPercentage;
                 }
 
                 break;
@@ -207,6 +210,9 @@ public class EquipmentContainer : MonoBehaviour
 
                     clipSizeFillPercentage = (float)clipSizeTemp / maxClipSize;
                     clipSizeFill.fillAmount = clipSizeFillPercentage;
+
+                    reloadFillPercentage = 1 - (float)reloadTemp / minReload;
+                    reloadFill.fillAmount = reloadFillPercentage;
                 }
 
                 break;
