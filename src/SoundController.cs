@@ -294,7 +294,7 @@ public class SoundController : MonoBehaviour
     /// </summary>
     public void UpdateBgmClips(AudioClip newBgmLoop, bool newLoop)
     {
-        UpdateBgmClips(null, newBgmLoop, null, newLoop, PlayFirst.Intro);
+        UpdateBgmClips(null, newBgmLoop, null, newLoop, PlayFirst.BgmLoop);
     }
 
     public void UpdateBgmClips(AudioClip newBgmIntro, AudioClip newBgmLoop, AudioClip newBgmLoop2, bool newLoop, PlayFirst newPlayFirst)
