@@ -57,6 +57,7 @@ public class BOSSMineController : MonoBehaviour {
 
 		PhysicsAndRenderObject.SetActive (true);
 		mineActive = true;
+		frameDelay = 0;
 		enabled = true;
 	}
 
