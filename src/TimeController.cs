@@ -178,6 +178,7 @@ public class TimeController : MonoBehaviour {
 
 	public void DecreaseGameVelocity ( float val ){
 		gameVelocity = gameVelocity - Mathf.Abs(val);
+		Time.timeScale -= Mathf.Abs(val);
 	}
 	public void PauseAnimation () {
 		MasterController.instance.GameController.StopWaitThenContinueAnimation();
