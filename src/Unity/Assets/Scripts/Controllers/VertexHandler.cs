@@ -12,6 +12,8 @@ public class VertexHandler : MonoBehaviour
     {
         mesh = GetComponent<MeshFilter>().mesh;
         verts = mesh.vertices;
+        handles = new GameObject[verts.Length];
+        int i = 0;
 
         foreach (Vector3 v in verts)
         {
@@ -20,14 +22,12 @@ public class VertexHandler : MonoBehaviour
             go.transform.position = vertPos;
             go.transform.parent = transform;
             go.tag = "handle";
+            handles[i++] = go;
         }
-
-        handles = GameObject.FindGameObjectsWithTag("handle");
     }
 
     void OnDisable()
     {
-        GameObject[] handles = GameObject.FindGameObjectsWithTag("handle");
         foreach (GameObject handle in handles)
         {
             DestroyImmediate(handle);
