@@ -59,7 +59,8 @@ public class AnalyticsController : MonoBehaviour {
             instance = this;
         }
         else {
-            Destroy(this);
+            Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(this.gameObject);

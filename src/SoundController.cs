@@ -197,7 +197,7 @@ public class SoundController : MonoBehaviour
         // Singleton: Create if don't exist
         if (instance == null) instance = this;
         // Singleton: Destroy if exist duplicate
-        else Destroy(this);
+        else { Destroy(gameObject); return; }
 
         //  SOUND CONTROLLER
 

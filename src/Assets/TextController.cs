@@ -21,7 +21,8 @@ public class TextController : MonoBehaviour
         }
         else
         {
-            Destroy(this);
+            Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(gameObject);

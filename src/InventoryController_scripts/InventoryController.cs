@@ -84,7 +84,8 @@ public class InventoryController : MonoBehaviour
 		}
 		else
 		{
-			Destroy(this);
+			Destroy(gameObject);
+			return;
 		}
 
 		DontDestroyOnLoad(this.gameObject);

@@ -83,8 +83,11 @@ public class UserConfigController : MonoBehaviour
 			instance = this;
 		//If instance already exists and it's not this:
 		else if (instance != this)
+		{
 			//Then destroy this. This enforces our singleton pattern, meaning there can only ever be one instance.
-			Destroy(this);
+			Destroy(gameObject);
+			return;
+		}
 		
 		//Sets this to not be destroyed when reloading scene
 		DontDestroyOnLoad(gameObject);
