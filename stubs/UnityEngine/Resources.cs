@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Resources and ScriptableObject: a prefab or asset is src/Resources/<path>.json
-// (see DESIGN.md); art with no JSON is a blank placeholder.
+// Stand-in for UnityEngine.Resources and ScriptableObject: a prefab or asset is src/Resources/<path>.json;
+// art with no JSON is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -176,7 +176,7 @@ namespace UnityEngine
         #endregion
 
         #region filling references
-        // Gives each serialized field still empty what a saved scene or prefab would hold (see DESIGN.md).
+        // Gives each serialized field still empty what a saved scene or prefab would hold.
         internal static void FillReferences(Component c, int depth)
         {
             if (IsEngineType(c.GetType())) return;

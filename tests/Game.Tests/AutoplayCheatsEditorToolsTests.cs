@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// JOBS.md 65-67: the AI autoplayer, the developer overlay's cheats, and the editor tools through the editor's hooks.
+// The AI autoplayer, the developer overlay's cheats, and the editor tools through the editor's hooks.
 public class AutoplayCheatsEditorToolsTests : GameTest
 {
     static GameController Game { get { return MasterController.instance.GameController; } }

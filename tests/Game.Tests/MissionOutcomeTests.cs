@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// JOBS.md 56-63: items in play, slow motion and combos, pause, game over and retry, mission complete, level-up
+// Items in play, slow motion and combos, pause, game over and retry, mission complete, level-up
 // pop-ups, music, and the post-boss and fly-by scenes. The mission camera's animation events (TimeControllerHeaders),
 // the score board's and pop-ups' animation events, an enemy's shot (GameController.EnemyShot, what its shot timer
 // calls) and a hit on an enemy's body part (CharacterBodyParts.Animate, what ShotController does with it) stand for

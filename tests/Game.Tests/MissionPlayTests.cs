@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// JOBS.md 46-55: a mission's set-up and direction, shooting, reloading, enemies, hostages, damage, props and the boss.
+// A mission's set-up and direction, shooting, reloading, enemies, hostages, damage, props and the boss.
 public class MissionPlayTests : GameTest
 {
     const string Kevlar = "kV3vR8sT2mQa", FastLoader = "fL8dR2wQ5zXc";

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// JOBS.md 8-13: the mission select boards, picking a mission, Play, the next-mission animation,
+// The mission select boards, picking a mission, Play, the next-mission animation,
 // the old MenuLevel desk and the old Menu hub.
 public class MissionSelectAndMenusTests : GameTest
 {

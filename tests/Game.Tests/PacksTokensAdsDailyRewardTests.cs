@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-// JOBS.md 25-32: premium-currency packs, the "+N" toast, tokens, ad rewards, the continue screen and the daily reward.
+// Premium-currency packs, the "+N" toast, tokens, ad rewards, the continue screen and the daily reward.
 public class PacksTokensAdsDailyRewardTests : GameTest
 {
     static InventoryController Inventory { get { return InventoryController.instance; } }

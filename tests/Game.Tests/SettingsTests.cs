@@ -6,7 +6,7 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
-// JOBS.md 35-37: the settings and pause panels, restart / main menu / quit, deleting all saved data.
+// The settings and pause panels, restart / main menu / quit, deleting all saved data.
 public class SettingsTests : GameTest
 {
     const string Pause = "MenuSettingsController/PausePanel/";

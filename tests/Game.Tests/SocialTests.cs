@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// JOBS.md 39-45 against the stand-ins: Google Play login, leaderboards, achievements and saved games (never signed
+// Against the stand-ins: Google Play login, leaderboards, achievements and saved games (never signed
 // in), analytics (through the other tests), local notifications, rating the game.
 public class SocialTests : GameTest
 {

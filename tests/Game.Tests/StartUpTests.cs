@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// JOBS.md 1-7 and 38: the boot scene, the start-up pop-ups, the intro, loading between scenes, the device settings at
+// The boot scene, the start-up pop-ups, the intro, loading between scenes, the device settings at
 // launch, the error window and the languages.
 public class StartUpTests : GameTest
 {

@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-// JOBS.md 14-24: the weapon and item store, buying weapons and the bought cinematic, upgrades, skins, items,
+// The weapon and item store, buying weapons and the bought cinematic, upgrades, skins, items,
 // equipping, the weight limit, the weapon-buy notice, the special sale and the big-head mod.
 public class StoreTests : GameTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// JOBS.md 33 and 34: the guided tutorials of the menus and of the first mission.
+// The guided tutorials of the menus and of the first mission.
 public class TutorialsTests : GameTest
 {
     static TutorialsController Tut { get { return TutorialsController.instance; } }
