@@ -169,7 +169,7 @@ public class MissionSelectAndMenusTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // GAPS (i)-12: next to the released mission, the animation goes to the act still to play, counted over the
+    // next to the released mission, the animation goes to the act still to play, counted over the
     // chapters; the released mission itself is coming soon
     [Fact]
     public void NextToTheReleasedMissionTheAnimationGoesToTheChapterTwoActStillToPlay()

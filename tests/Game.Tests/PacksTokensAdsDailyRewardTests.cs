@@ -55,7 +55,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // GAPS (i)-1: the pack methods of the old Menu hub and of the continue screen bought a pack nobody credited
+    // the pack methods of the old Menu hub and of the continue screen bought a pack nobody credited
     [Fact]
     public void EveryPackMethodCreditsItsOwnPackOnce()
     {
@@ -152,7 +152,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // GAPS (i)-4: the refill took the tokens even when the diamonds could not be spent
+    // the refill took the tokens even when the diamonds could not be spent
     [Fact]
     public void TokensAreNotRefilledWithoutEnoughDiamonds()
     {
@@ -171,7 +171,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // GAPS (i)-3: endless tokens were paid for but never took effect
+    // endless tokens were paid for but never took effect
     [Fact]
     public void EndlessTokensStopTokensBeingSpentUntilTheyEnd()
     {
@@ -237,7 +237,7 @@ public class PacksTokensAdsDailyRewardTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // GAPS (i)-16: each reward added another OK listener, so OK ran once per reward shown so far
+    // each reward added another OK listener, so OK ran once per reward shown so far
     [Fact]
     public void ASecondRewardInARowAdvancesThePopUpQueueOnce()
     {

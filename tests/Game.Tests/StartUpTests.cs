@@ -41,7 +41,7 @@ public class StartUpTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // job 2: the daily reward comes before the weapon-buy notice, which comes before rate-us, one a MissionSelect start
+    // the daily reward comes before the weapon-buy notice, which comes before rate-us, one a MissionSelect start
     [Fact]
     public void DailyRewardOpensFirstThenTheWeaponBuyNoticeThenRateUsOnTheNextStarts()
     {
@@ -79,7 +79,7 @@ public class StartUpTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // job 4 (and GAPS (i)-8: the typed, translated "play" label)
+    // the intro, with its typed, translated "play" label
     [Fact]
     public void IntroLogoEventsPlayTheShotAndSoundsAndATapAfterSkipIsAllowedLoadsMissionSelect()
     {
@@ -120,7 +120,7 @@ public class StartUpTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // job 5: loading runs in unscaled time (a paused mission), fades the music and ignores a second call while loading
+    // loading runs in unscaled time (a paused mission), fades the music and ignores a second call while loading
     [Fact]
     public void EachLoadCallEndsInTheSceneItNamesEvenFromAPausedMission()
     {
@@ -140,7 +140,7 @@ public class StartUpTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // job 6: what the settings panel changed is applied by UserConfigController when the program starts again
+    // what the settings panel changed is applied by UserConfigController when the program starts again
     [Fact]
     public void VideoAndVibrationSettingsChosenInTheSettingsPanelAreAppliedAtTheNextLaunch()
     {
@@ -160,7 +160,7 @@ public class StartUpTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // job 6: the first run takes the device's language (GAPS (i)-13: Spanish is 5 in the list of names too); a build
+    // the first run takes the device's language (Spanish is 5 in the list of names too); a build
     // newer than the one the device last ran is an update, once; a later start keeps the chosen language
     [Fact]
     public void FirstRunTakesTheSystemLanguageAndANewerBuildIsDetectedAsAnUpdate()
@@ -190,7 +190,6 @@ public class StartUpTests : GameTest
         finally { Host.SetSystemLanguage(SystemLanguage.English); }
     }
 
-    // job 7
     [Fact]
     public void ErrorMessageShowsItsTextOverAFrozenScreenAndItsCloseButtonBringsTheSoundBack()
     {
@@ -213,7 +212,7 @@ public class StartUpTests : GameTest
         AssertNoNewExceptions();
     }
 
-    // job 38 (GAPS (i)-13: the names in the list; (i)-18: CFG_Language kept through PlayerPrefsEncrypted and read plain)
+    // the names in the list; CFG_Language kept through PlayerPrefsEncrypted and read plain
     [Fact]
     public void EachLanguageChosenInTheSettingsShowsItsOwnColumnAndIsKeptAfterARestart()
     {

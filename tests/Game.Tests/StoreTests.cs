@@ -274,7 +274,7 @@ public class StoreTests : GameTest
         Assert.Equal(SawedOff, MenuManager.instance.GetSpecialWeaponIndex());
         Assert.True(MenuManager.instance.GetStartWithSpecialWeapon());
 
-        // unequipping deletes the key that the equipping wrote (GAPS (i)-18: the same key, written and deleted)
+        // unequipping deletes the key that the equipping wrote (the same key, written and deleted)
         OpenEquipment();
         Click(Panels("EquipmentPanel/Weapons/SpecialWeapon"));
         Click(Panels("InventorySelectPanel/Viewport/Content/Unequip"));
@@ -291,7 +291,7 @@ public class StoreTests : GameTest
         Save.guns[SawedOff].currentUpgrade = 2;
         PlayerPrefs.SetInt("PLR_currentMissionStage_C1_A1", 11);
 
-        // C1_A1_M4_D3 hands the player the Sawed-Off Shotgun (GAPS (i)-11 showed its ammo at upgrade 0)
+        // C1_A1_M4_D3 hands the player the Sawed-Off Shotgun (with its ammo at its current upgrade, not upgrade 0)
         OpenEquipment(11);
         WeaponUpgrades upgrade = GunsController.instance.GetWeapon(SawedOff).WeaponUpgrades[2];
         Assert.Equal("× " + (upgrade.clips + 1) * upgrade.clipSize, Text(Panels("EquipmentPanel/Stats/Bullets/Text")));
@@ -308,7 +308,7 @@ public class StoreTests : GameTest
         InventoryController.instance.GainItemQuantityOnInventory(InventoryController.instance.GetItem(Kevlar), 1);
         LoadScene("Menu");
 
-        // GAPS (i)-10: the stats of Model 8 are its own (upgrade 1), not those of the weapon at its sorted place
+        // the stats of Model 8 are its own (upgrade 1), not those of the weapon at its sorted place
         Click("MenuUI/MainScreen/StatsScreen/Inventory/WeaponsBG/MainWeaponButton");
         EquipmentContainer model8 = UnityEngine.Object.FindObjectsOfType<EquipmentContainer>().First(c => c.gameObject.activeInHierarchy && c.GetGunsControllerInventoryIndex() == Model8);
         WeaponUpgrades upgrade = GunsController.instance.GetWeapon(Model8).WeaponUpgrades[1];
@@ -409,7 +409,7 @@ public class StoreTests : GameTest
         LoadScene("Menu");
         Host.RunSeconds(1);
 
-        // 3 Adrenalines at 10 diamonds each, half price: 15 (GAPS (i)-2 charged 15 for each)
+        // 3 Adrenalines at 10 diamonds each, half price: 15 in all, not 15 for each
         MenuSpecialSalePopUp sale = Find<MenuSpecialSalePopUp>();
         Assert.True(sale.GetPopUpActive());
         Assert.Equal("15", sale.transform.Find("MainWindow/ButtonBuy/Quantity").GetComponent<Text>().text);
