@@ -152,7 +152,7 @@ public class MagazineHeader : MonoBehaviour
                 break;
 
             case MagazineType.Special:
-                int refill = Mathf.Min(bulletsSpent, Mathf.Max(maxWeaponAmmo, 0));
+                int refill = Mathf.Min(bulletsSpent, maxWeaponAmmo);
                 maxWeaponAmmo -= refill;
                 bulletsRemaining += refill;
                 bulletsSpent = 0;
