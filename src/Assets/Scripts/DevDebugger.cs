@@ -147,7 +147,6 @@ public class DevDebugger : MonoBehaviour
         }
         else
         {
-            PlayerLevelController.artificialIntelligence = nextAbility;
             MasterController.instance.SureShotIdleController.SetArtificialIntelligenceActive(true, nextAbility);
         }
     }

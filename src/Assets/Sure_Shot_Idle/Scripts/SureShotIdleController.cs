@@ -230,24 +230,12 @@ using System.Text;
 			if (cutsceneObjects != null)
 			{
 				// Barrels
-				foreach (var variable in moveableObjects.GetComponentsInChildren<DraveZo.ExplodableProp>())
-				{
-					objects.Add(variable.gameObject);
-				}
-				// Barrels
 				foreach (var variable in cutsceneObjects.GetComponentsInChildren<DraveZo.ExplodableProp>())
 				{
 					objects.Add(variable.gameObject);
 				}
 
 				objectsCount = objects.Count;
-			}
-
-		
-			if (objectsCount > 0)
-			{
-                coroutinesRunning.Add(ShootObjects());
-                StartCoroutine(coroutinesRunning[coroutinesRunning.Count - 1]);
 			}
 		}
 		private IEnumerator UpdateShootEnemies()
@@ -263,7 +251,7 @@ using System.Text;
 						Shoot();
 					}
 				}
-				else if (MasterController.instance.GameController.GetSkipQueueEnemiesActive > -1)
+				else if (MasterController.instance.GameController.GetSkipQueueEnemiesActive > -1 && !shootingEnemy)
 				{
 					Shoot();
 				}
@@ -1056,6 +1044,7 @@ using System.Text;
 			if (currentShootEnemyCoroutine != null)
 			{
 				StopCoroutine(currentShootEnemyCoroutine);
+				shootingEnemy = false;
 			}
 		
 			for (int i = 0, s = coroutinesRunning.Count; i < s; i++)
@@ -1069,6 +1058,7 @@ using System.Text;
 			// Start coroutine
 			if (newState)
 			{
+				PlayerLevelController.artificialIntelligence = (int)newPlayerAbility;
 				switch (SceneManager.GetActiveScene().name)
 				{
 				case "Menu":
@@ -1126,7 +1116,6 @@ using System.Text;
 					break;
 				}
 				DebugOnEditor.Log("[AI] Turning on " + newPlayerAbility + " [" + (int)newPlayerAbility + "], scene " + SceneManager.GetActiveScene().name);
-				PlayerLevelController.artificialIntelligence = (int)newPlayerAbility;
 			}
 			else
 			{
@@ -1420,10 +1409,10 @@ using System.Text;
 				MasterController.instance.MenuLevelPlay.PanelFrontController.GetMissionButtons[missionButtonIndex].Action();
 				yield return new WaitForSecondsRealtime(1);
 				MasterController.instance.MenuLevelPlay.ButtonStartAction();
-				foreach (var item in eventSystems)
-				{
-					item.enabled = true;
-				}
+			}
+			foreach (var item in eventSystems)
+			{
+				item.enabled = true;
 			}
 		}
 
