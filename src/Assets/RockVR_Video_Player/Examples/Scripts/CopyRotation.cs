@@ -35,35 +35,37 @@ public class CopyRotation : MonoBehaviour
             switch (reference)
             {
                 case Reference.Local:
+                    Vector3 localEuler = this.transform.localEulerAngles;
                     if (x)
                     {
-                        tempQuaternion.x = targetTransform.localRotation.x;
+                        localEuler.x = targetTransform.localEulerAngles.x;
                     }
                     if (y)
                     {
-                        tempQuaternion.y = targetTransform.localRotation.y;
+                        localEuler.y = targetTransform.localEulerAngles.y;
                     }
                     if (z)
                     {
-                        tempQuaternion.z = targetTransform.localRotation.z;
+                        localEuler.z = targetTransform.localEulerAngles.z;
                     }
-                    tempQuaternion.w = targetTransform.localRotation.w;
+                    tempQuaternion = Quaternion.Euler(localEuler);
                     this.transform.localRotation = tempQuaternion;
                     break;
                 case Reference.Global:
+                    Vector3 globalEuler = this.transform.eulerAngles;
                     if (x)
                     {
-                        tempQuaternion.x = targetTransform.rotation.x;
+                        globalEuler.x = targetTransform.eulerAngles.x;
                     }
                     if (y)
                     {
-                        tempQuaternion.y = targetTransform.rotation.y;
+                        globalEuler.y = targetTransform.eulerAngles.y;
                     }
                     if (z)
                     {
-                        tempQuaternion.z = targetTransform.rotation.z;
+                        globalEuler.z = targetTransform.eulerAngles.z;
                     }
-                    tempQuaternion.w = targetTransform.rotation.w;
+                    tempQuaternion = Quaternion.Euler(globalEuler);
                     this.transform.rotation = tempQuaternion;
                     break;
             }
