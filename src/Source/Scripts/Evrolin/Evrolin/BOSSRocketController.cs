@@ -86,11 +86,11 @@ public class BOSSRocketController : MonoBehaviour {
         angleRangeXhalf = launchAngleRangeX  * 0.5f;
         angleRangeYhalf = launchAngleRangeY  * 0.5f;
 
-        homingSensitivity = initialSensitivity;
-        homingSensitivityIncrement = initialIncrement;
         speed = Random.Range (newSpeed * 0.8f, newSpeed * 1.2f);
         initialSensitivity = Random.Range (-newTurnSpeed * 1.1f, -newTurnSpeed * 0.75f);
         initialIncrement = Random.Range (0.005f, 0.025f);
+        homingSensitivity = initialSensitivity;
+        homingSensitivityIncrement = initialIncrement;
 
         myTransform.Rotate (Random.Range (-angleRangeXhalf, angleRangeXhalf), Random.Range (-angleRangeYhalf, angleRangeYhalf), 0, Space.Self);
 
