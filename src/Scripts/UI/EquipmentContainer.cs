@@ -403,7 +403,7 @@ public class EquipmentContainer : MonoBehaviour
 
         while (reloadFill.fillAmount < reloadFillPercentage)
         {
-            reloadFill.fillAmount += Time.time * 0.01f;
+            reloadFill.fillAmount += Time.deltaTime;
             yield return null;
         }
        
@@ -418,7 +418,7 @@ public class EquipmentContainer : MonoBehaviour
 
         while (damageFill.fillAmount < damageFillPercentage)
         {
-            damageFill.fillAmount += Time.time * 0.01f;
+            damageFill.fillAmount += Time.deltaTime;
             yield return null;
         }
     }
@@ -431,7 +431,7 @@ public class EquipmentContainer : MonoBehaviour
 
         while (clipSizeFill.fillAmount < clipSizeFillPercentage)
         {
-            clipSizeFill.fillAmount += Time.time * 0.01f;
+            clipSizeFill.fillAmount += Time.deltaTime;
             yield return null;
         }
     }
