@@ -244,7 +244,9 @@ public class MissionSelectAndMenusTests : GameTest
     [Fact]
     public void DeskChapterButtonsMoveTheCameraBetweenBoards()
     {
-        StartGame(2);
+        StartGame(8);
+        for (int a = 1; a <= 6; a++)
+            for (int m = 0; m < 12; m++) Complete("C1_A" + a + "_M" + (m % 4 + 1) + "_D" + (m / 4 + 1), 3);
         LoadScene("MenuLevel");
         Click("Canvas/WorldBase/ButtonNextChapter");
         Host.Run(90);
@@ -253,7 +255,15 @@ public class MissionSelectAndMenusTests : GameTest
         Click("Canvas/WorldBase/ButtonPreviousChapter");
         Host.Run(90);
         Assert.Equal(new Vector3(0, 8, 0), Camera());
+
+        // the second board's first photo starts a mission of chapter 2
+        Click("Canvas/WorldBase/ButtonNextChapter");
+        Host.Run(90);
+        Click("Pointer7Action/Button");
+        Click(DeskMission(0).button);
+        Click("Canvas/TokenSlot2D/ButtonStart");
         AssertNoNewExceptions();
+        Assert.True(Host.RunUntil(() => Host.ActiveSceneName == "C2_A1_M1_D1", 300));
     }
 
     [Fact]

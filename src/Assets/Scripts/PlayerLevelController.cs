@@ -101,7 +101,13 @@ public class PlayerLevelController : MonoBehaviour
 
 	public void SetCurrentScene(int chapter, int act, int mission, int difficulty)
 	{
-		// the old desk counts its chapters from 0
+		// the old desk counts its chapters from 0 and its acts over the chapters, so the act tells the chapter
+		int chapterTemp, actTemp;
+		if (GetChapterAndAct(act, out chapterTemp, out actTemp))
+		{
+			chapter = chapterTemp;
+			act = actTemp;
+		}
 		SetCurrentScene(GetSceneName(Mathf.Max(chapter, 1), Mathf.Max(act, 1), Mathf.Max(mission, 1), Mathf.Max(difficulty, 1)));
 	}
 
