@@ -395,7 +395,14 @@ public class MissionPlayTests : GameTest
         Assert.Equal(2, Game.GetShields());
         CameraEvents.CompleteMission();
         Host.Run(5);
+        // as saved before the catalogue's last item was added
+        System.Collections.Generic.List<SaveDataItems> savedItems = SavedDataController.instance.saveDataOnJson.items;
+        SaveDataItems newestItem = savedItems[savedItems.FindIndex(item => item.damaged) - 1];
+        savedItems.Remove(newestItem);
+        SavedDataController.instance.SaveGameData();
         Restart();
+        SaveDataItems newestItemSaved = SavedDataController.instance.saveDataOnJson.items[newestItem.index];
+        Assert.Equal((newestItem.name, 0), (newestItemSaved.name, newestItemSaved.quantity));
         ItemsProperties damagedVest = InventoryController.instance.items.Single(item => item.damagedItem);
         Assert.Equal(2, damagedVest.shieldQuantity);
         Assert.Equal(1, InventoryController.instance.GetItemQuantityOnInventory(InventoryController.instance.GetItem(Kevlar)));

@@ -167,9 +167,11 @@ namespace DraveZo
 				return;
 			}
 
-			for (i = data.items.Count; i < itemsCatalogue.items.Count; i++)
+			// damaged copies are saved after the catalogue's items, so the items added to the catalogue since go before them
+			int savedCatalogueItems = data.items.FindIndex(item => item.damaged);
+			for (i = savedCatalogueItems < 0 ? data.items.Count : savedCatalogueItems; i < itemsCatalogue.items.Count; i++)
 			{
-				data.items.Add(new SaveDataItems());
+				data.items.Insert(i, new SaveDataItems());
 				data.items[i].name = itemsCatalogue.items[i].name;
 				data.items[i].index = i;
 				data.items[i].quantity = 0;
